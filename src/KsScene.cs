@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// 广告信息类，包括广告位。
+/// </summary>
+public class KsScene
+{
+    private AndroidJavaObject k;
+    private AndroidJavaClass loader => new AndroidJavaClass("com.kwad.sdk.api.loader.Loader");
+
+    private AndroidJavaClass wna = new AndroidJavaClass("com.kwad.sdk.api.KsScene");
+
+    internal KsScene(long REWARD_ID)
+    {
+        this.k = new AndroidJavaObject("com.kwad.sdk.api.KsScene$Builder", new object[]
+        {
+                REWARD_ID
+        });
+    }
+
+    internal AndroidJavaObject Handle
+    {
+        get
+        {
+            // Every read calls build on the Java builder, so call PosId before reading Handle.
+            return this.k.Call<AndroidJavaObject>("build");
+        }
+    }
+
+    /// <summary>
+    /// Changes the shared Java builder in place and returns this for chaining.
+    /// </summary>
+    public KsScene PosId(long REWARD_ID)
+    {
+        this.k.Call("posId", new object[] { REWARD_ID });
+        return this;
+    }
+}
