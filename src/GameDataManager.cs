@@ -280,7 +280,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
        
         UnityDoDesSingle<TaskManager>.Get.RefreshTask(new TaskArgs() { sign = "play", amount = 1 });
         GameDataModel.AddLevelGrade(1);
-        RoleUpgradeType type = RoleUpgradeType.Not;
+        RoleUpgradeType type = GameDataModel.GetCurrRole().UpGrade();
         JsonTool.Save(GameDataModel);
         return type;
     }
@@ -344,7 +344,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     public void RefreshAddWeapon()
     {
         AddWeaponRefreshState?.Invoke(Gold >= GameDataModel.GetCurrRole().GetNextWeaponUpgradeCost ?
-            UpgradeEnum.Yes : UpgradeEnum.No);
+            UpgradeEnum.goldUp : UpgradeEnum.unable);
     }
     public void UpWeapon(bool isAds)
     {
@@ -408,7 +408,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     public void RefreshAddSpeed()
     {
         AddLevelSpeedRefreshState?.Invoke(Gold >= GameDataModel.GetCurrRole().GetNextSpeedUpgradeCost ?
-            UpgradeEnum.Yes : UpgradeEnum.No);
+            UpgradeEnum.goldUp : UpgradeEnum.unable);
     }
     public void UpSpeed(bool isAds)
     {
@@ -457,7 +457,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     public void RefreshAddLevelOffLineEarnings()
     {
         AddLevelOffLineEarningsRefreshState?.Invoke(Gold >= GameDataModel.GetCurrRole().GetNextOfflineEarningsUpgradeCost ?
-            UpgradeEnum.Yes : UpgradeEnum.No);
+            UpgradeEnum.goldUp : UpgradeEnum.unable);
     }
     public void UpOffline(bool isAds)
     {

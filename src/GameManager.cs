@@ -123,8 +123,13 @@ public class GameManager : MonoBehaviour
         // Opening and at once hiding TaskPanel creates the panel without leaving it on screen.
         UnityDoDesSingle<UIManager>.Get.OpenUI<TaskPanel>();
         UnityDoDesSingle<UIManager>.Get.HideUI<TaskPanel>();
-        // Offline earnings and the apk refresh run here only if IsHaveWifi was already true when
-        // the scene started.
+        if(goworkPanle == null)
+        {
+            goworkPanle = UnityDoDesSingle<UIManager>.Get.GetPanel<GoWorkPanle>();
+        }
+        // The network loop's first pass runs at once and sets IsHaveWifi, so offline earnings and
+        // the apk refresh below run when the device is online now.
+        StartCoroutine(goworkPanle.UpdateGame());
         if (IsHaveWifi)
         {
             OffLineEarnings();
@@ -132,10 +137,6 @@ public class GameManager : MonoBehaviour
         }
         UnityDoDesSingle<AdManager>.Get.ShowSplashAd();
 
-        if(goworkPanle == null)
-        {
-            goworkPanle = UnityDoDesSingle<UIManager>.Get.GetPanel<GoWorkPanle>();
-        }
         MijiFun();
         // The miji button shows only when JudgeInstall returns false and the level is at least 7.
         // OnApplicationPause repeats the same check.
@@ -351,6 +352,7 @@ public class GameManager : MonoBehaviour
         UnityDoDesSingle<UIManager>.Get.OpenUI<SettlementPanel>(new SettlementPanelData()
         {
             Iswin = iswin,
+            rewarnum = (int)GoldFormula(power),
             hbMoney = DiamondAwardRange(),
         });
         UnityDoDesSingle<AdManager>.Get.ShowFullScreenVideoAd();

@@ -60,12 +60,37 @@ public class GuideManager : UnityDoDesSingle<GuideManager>
     /// </summary>
     public void StartGuideOver(int id)
     {
+        if (!GuideInfoDic.TryGetValue(id, out currGuideInfoCollect))
+        {
+            return;
+        }
+        currGuideId = id;
+        Mask.gameObject.SetActive(true);
+        currGuideInfoCollect.SetToMask(Mask);
+        IBeStart = true;
     }
     /// <summary>
     /// 正在进行引导
     /// </summary>
     public void NextGuideOver()
     {
+        if (currGuideInfoCollect == null)
+        {
+            return;
+        }
+        currGuideInfoCollect.SetOut();
+        int nextId = currGuideInfoCollect.nextId;
+        currGuideInfoCollect = null;
+        if (GuideInfoDic.ContainsKey(nextId))
+        {
+            StartGuideOver(nextId);
+        }
+        else
+        {
+            //引导结束
+            Mask.gameObject.SetActive(false);
+            IBeStart = false;
+        }
     }
     #endregion
 

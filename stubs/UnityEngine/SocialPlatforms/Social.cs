@@ -1,0 +1,5 @@
+// Stand-in for Unity's UnityEngine.SocialPlatforms namespace (imported, no type used).
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser { }
+}

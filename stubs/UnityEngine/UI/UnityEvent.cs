@@ -1,0 +1,108 @@
+// Stands in for UnityEngine.Events (UnityEvent, UnityEvent<T>, UnityAction): editor-bound (persistent) calls, then runtime listeners.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>A call bound in the editor: method name on a target object, with an optional fixed argument of the kind in mode.</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string method, mode;
+        public Object objectArgument;
+        public string stringArgument;
+        public int intArgument;
+        public float floatArgument;
+        public bool boolArgument;
+
+        internal void Set(object a)
+        {
+            mode = a?.GetType().Name;
+            if (a is Object o) { objectArgument = o; mode = "Object"; }
+            else if (a is string s) stringArgument = s;
+            else if (a is int i) intArgument = i;
+            else if (a is float f) floatArgument = f;
+            else if (a is bool b) boolArgument = b;
+        }
+
+        internal object Argument => mode switch
+        {
+            "Object" => objectArgument, "String" => stringArgument, "Int32" => intArgument, "Single" => floatArgument, "Boolean" => boolArgument, _ => null
+        };
+    }
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        /// <summary>Stub-only: binds target.methodName as the editor's event list would (copied and retargeted by Instantiate).</summary>
+        public void AddPersistentListener(Object target, string methodName, object argument = null)
+        {
+            var c = new PersistentCall { target = target, method = methodName };
+            c.Set(argument);
+            (m_PersistentCalls ??= new List<PersistentCall>()).Add(c);
+        }
+
+        protected void InvokePersistent(bool hasValue, object value)
+        {
+            if (m_PersistentCalls == null) return;
+            foreach (var c in m_PersistentCalls.ToArray())
+            {
+                if (c.target == null) continue;
+                object[] args = c.mode != null ? new[] { c.Argument } : hasValue ? new[] { value } : new object[0];
+                MethodInfo m = Find(c.target.GetType(), c.method, args) ?? Find(c.target.GetType(), c.method, args = new object[0]);
+                if (m == null) throw new MissingMethodException(c.target.GetType().Name, c.method);
+                try { m.Invoke(c.target, args); }
+                catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
+
+        static MethodInfo Find(Type t, string name, object[] args)
+        {
+            for (; t != null; t = t.BaseType)
+                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var ps = m.GetParameters();
+                    if (m.Name == name && ps.Length == args.Length && (args.Length == 0 || (args[0] == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(args[0]))))
+                        return m;
+                }
+            return null;
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        [NonSerialized] List<UnityAction> calls;
+        public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
+        public void RemoveListener(UnityAction call) => calls?.Remove(call);
+        public void RemoveAllListeners() => calls?.Clear();
+
+        public void Invoke()
+        {
+            InvokePersistent(false, null);
+            if (calls != null) foreach (var c in calls.ToArray()) c();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        [NonSerialized] List<UnityAction<T0>> calls;
+        public void AddListener(UnityAction<T0> call) => (calls ??= new List<UnityAction<T0>>()).Add(call);
+        public void RemoveListener(UnityAction<T0> call) => calls?.Remove(call);
+        public void RemoveAllListeners() => calls?.Clear();
+
+        public void Invoke(T0 arg0)
+        {
+            InvokePersistent(true, arg0);
+            if (calls != null) foreach (var c in calls.ToArray()) c(arg0);
+        }
+    }
+}
