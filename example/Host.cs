@@ -108,7 +108,6 @@ public static class Host
 
     static T Build<T>(Transform parent, string path, Action<T> pre) where T : Component => (T)Build(Node(parent, path).gameObject, typeof(T), c => pre((T)c));
 
-
     /// <summary>
     /// Gives every serialized field of c that is still empty what the editor would have put there: a
     /// child named after the field holding the field's component (GameObject, Transform, Text, Button …,

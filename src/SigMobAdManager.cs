@@ -9,24 +9,34 @@ public class SigMobAdManager : UnityDoDesSingle<SigMobAdManager>
     AndroidJavaObject request;
     bool isShow = false;
 
+    /// <summary>
+    /// SDK的激励视频单例，第一次用到时挂上监听
+    /// </summary>
+    AndroidJavaObject RewardedVideoAd
+    {
+        get
+        {
+            if (rewardedVideoAd == null)
+            {
+                rewardedVideoAd = new AndroidJavaClass("com.sigmob.windad.rewardVideo.WindRewardedVideoAd").CallStatic<AndroidJavaObject>("sharedInstance");
+                rewardedVideoAd.Call("setWindRewardedVideoAdListener", new WindRewardedVideoAdListener(this));
+                request = new AndroidJavaObject("com.sigmob.windad.rewardVideo.WindRewardAdRequest", AdConfig.SigMob.RewardVideoPosId, null);
+            }
+            return rewardedVideoAd;
+        }
+    }
+
     public void Init()
     {
         AndroidJavaObject options = new AndroidJavaObject("com.sigmob.windad.WindAdOptions", AdConfig.SigMob.AppId, AdConfig.SigMob.AppKey);
         bool isInit = new AndroidJavaClass("com.sigmob.windad.WindAds").CallStatic<AndroidJavaObject>("sharedAds").Call<bool>("startWithOptions", YlbAdManager.GetActivity(), options);
-        rewardedVideoAd = new AndroidJavaClass("com.sigmob.windad.rewardVideo.WindRewardedVideoAd").CallStatic<AndroidJavaObject>("sharedInstance");
-        rewardedVideoAd.Call("setWindRewardedVideoAdListener", new WindRewardedVideoAdListener(this));
-        request = new AndroidJavaObject("com.sigmob.windad.rewardVideo.WindRewardAdRequest", AdConfig.SigMob.RewardVideoPosId, null);
         Debug.Log("SigMob初始化" + isInit);
     }
 
     public void LoadRewardVideoAd()
     {
         Debug.Log("SigMob加载激励视频");
-        if (rewardedVideoAd == null)
-        {
-            Init();
-        }
-        rewardedVideoAd.Call<bool>("loadAd", YlbAdManager.GetActivity(), request);
+        RewardedVideoAd.Call<bool>("loadAd", YlbAdManager.GetActivity(), request);
     }
 
     /// <summary>
@@ -34,7 +44,7 @@ public class SigMobAdManager : UnityDoDesSingle<SigMobAdManager>
     /// </summary>
     public void ShowRewardVideoAd()
     {
-        if (rewardedVideoAd == null || !rewardedVideoAd.Call<bool>("isReady", AdConfig.SigMob.RewardVideoPosId))
+        if (!RewardedVideoAd.Call<bool>("isReady", AdConfig.SigMob.RewardVideoPosId))
         {
             isShow = true;
             LoadRewardVideoAd();

@@ -36,13 +36,13 @@ namespace UnityEngine
         /// <summary>Takes the object out of the scene as an asset: its scripts stop and never run; Resources.Load returns it.</summary>
         public static void RegisterPrefab(string resourcesPath, GameObject prefab)
         {
-            prefab.transform.SetParent(null, false);
             foreach (var g in prefab.Tree(true).ToList())
             {
                 g.asset = true;
                 Objects.Remove(g);
                 foreach (var c in g.comps) c.awoken = c.live = c.started = false;
             }
+            prefab.transform.SetParent(null, false);
             Routines.RemoveAll(r => r.owner.go.asset);
             Invokes.RemoveAll(r => r.b.go.asset);
             Prefabs[resourcesPath] = prefab;
