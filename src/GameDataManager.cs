@@ -366,7 +366,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
                 // This runs after AddWeapon, so the cost is read with the grade already raised.
                 // Assigning through Gold saves the data and refreshes all three upgrade button
                 // states.
-                Gold += GameDataModel.GetCurrRole().GetCurrWeaponUpgradeCost;
+                Gold -= GameDataModel.GetCurrRole().GetCurrWeaponUpgradeCost;
 
             }
             Debug.Log("花钱了");
@@ -428,7 +428,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
                 AddLevelSpeed(1);
                 // This runs after AddLevelSpeed, so the cost is read with the level already
                 // raised. The Gold setter also saves.
-                Gold += GameDataModel.GetCurrRole().GetCurrSpeedUpgradeCost;
+                Gold -= GameDataModel.GetCurrRole().GetCurrSpeedUpgradeCost;
 
             }
         }
@@ -477,7 +477,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
                 AddOffLineEarningsSpeed(1);
                 // This runs after AddOffLineEarningsSpeed, so the cost is read with the grade
                 // already raised. The Gold setter also saves.
-                Gold += GameDataModel.GetCurrRole().GetCurrOfflineEarningsUpgradeCost;
+                Gold -= GameDataModel.GetCurrRole().GetCurrOfflineEarningsUpgradeCost;
 
             }
         }

@@ -11,8 +11,20 @@ public class StartTests
         var home = GameStart.Panel<HomeMainPlane>();
         Assert.True(home.gameObject.activeInHierarchy);
         Assert.Equal("第1关", GameObject.Find("levelGrade_text").GetComponent<Text>().text);
+        Assert.Equal("0", home.glod_text.text);
+        Assert.Equal("0", home.hbMoney_text.text);
         Assert.True(GameManager.IsHaveWifi);
         Assert.True(GameStart.Panel<TaskPanel>() != null);
+        GameStart.NoErrors();
+    }
+
+    [Fact]
+    public void SyncLoopUploadsGameDataEvery300Seconds()
+    {
+        GameStart.Run();
+        Assert.DoesNotContain("上传数据::", GameStart.Log);
+        Engine.Wait(300);
+        Assert.Contains("上传数据::{\"Level\":\"1\"", GameStart.Log);
         GameStart.NoErrors();
     }
 }
