@@ -63,12 +63,12 @@ public class OffLineTimer : UnityDoDesSingle<OffLineTimer>
     }
 
     /// <summary>
-    /// 将GMT时间转换为本地时间，解析不了时返回设备时间
+    /// 将GMT时间（"… GMT" 或 "… +0800"）转换为本地时间，解析不了时返回设备时间
     /// </summary>
     public static DateTime GMT2Local(string gmt)
     {
         DateTime dt;
-        return DateTime.TryParseExact(gmt, "r", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out dt) ? dt.ToLocalTime() : DateTime.Now;
+        return DateTime.TryParseExact(gmt, new[] { "r", "ddd, dd MMM yyyy HH':'mm':'ss zzz" }, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out dt) ? dt.ToLocalTime() : DateTime.Now;
     }
 
     /// <summary>
