@@ -240,8 +240,7 @@ public static class Host
             go.SetActive(false);
         }
         Guide(home.start, 1, 2);
-        Guide(pc.click, 2, 3);
-        Guide(pc.click, 3, 4);
+        Guide(pc.click, 2, 4);
         Guide(home.levelGrade_text, 4, 5, MaskEnum.Tooltip);
         var menu = home.GetComponentInChildren<UpgradeMenu>(true);
         Guide(menu.Toggle2, 5, 6);
