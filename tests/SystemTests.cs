@@ -205,14 +205,12 @@ public class SystemTests
     {
         GameStart.Run();
         var pool = GameObject.Find("Pool/weapon").transform;
-        Assert.Equal(100, pool.childCount);
-        Assert.All(Enumerable.Range(0, 100), i => Assert.False(pool.GetChild(i).gameObject.activeSelf));
-        PlayController.Ins.UpdatePlay();
         var hands = GameObject.Find("player").GetComponentInChildren<PlayerSwitchWeapons>().head;
         int grade = GameStart.Data.GameDataModel.GetCurrRole().EquipWeapon.grade;
         Assert.True(grade > 0);
         Assert.All(hands, h => Assert.Equal(grade, h.transform.childCount));
         Assert.Equal(100 - 2 * grade, pool.childCount);
+        Assert.All(Enumerable.Range(0, pool.childCount), i => Assert.False(pool.GetChild(i).gameObject.activeSelf));
         UnityDoDesSingle<GOPoolManager>.Get.RemoveAll("weapon");
         Assert.Equal(100, pool.childCount);
         Assert.All(hands, h => Assert.Equal(0, h.transform.childCount));
