@@ -23,7 +23,7 @@ public class TaskPanel : BaseUI
               if (l >0)
               {
                   lineTotip.SetActive(true);
-                  lineTotip.GetComponentInChildren<Text>().text = l.ToString();
+                  lineTotip.GetComponentInChildren<Text>(true).text = l.ToString();
               }
               else
               {
@@ -32,7 +32,7 @@ public class TaskPanel : BaseUI
               if (e >0)
               {
                   evertTotip.SetActive(true);
-                  evertTotip.GetComponentInChildren<Text>().text = e.ToString();
+                  evertTotip.GetComponentInChildren<Text>(true).text = e.ToString();
               }
               else
               {
