@@ -14,8 +14,7 @@ public class CsjAdManager : UnityDoDesSingle<CsjAdManager>
     bool isShowFeed = false;
 
     /// <summary>
-    /// Created on first use, so a show before InitAd reaches the SDK and gets its error instead of
-    /// a null reference.
+    /// 第一次使用时创建：未初始化就展示时由SDK回报错误，而不是空引用
     /// </summary>
     AndroidJavaObject AdNative
     {

@@ -70,11 +70,6 @@ public static class Tool
         return string.Format("{0}:{1:00}", s / 60, s % 60);
     }
 
-    private static AndroidJavaObject Activity
-    {
-        get { return new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity"); }
-    }
-
     private static AndroidJavaClass InstallTool
     {
         get { return new AndroidJavaClass("com.solrezo.install.Tool"); }
@@ -85,7 +80,7 @@ public static class Tool
     /// </summary>
     public static string GetAppDevice_id()
     {
-        return InstallTool.CallStatic<string>("getDeviceId", Activity);
+        return InstallTool.CallStatic<string>("getDeviceId", YlbAdManager.GetActivity());
     }
 
     /// <summary>
@@ -93,7 +88,7 @@ public static class Tool
     /// </summary>
     public static string GetChannelName()
     {
-        return InstallTool.CallStatic<string>("getChannelName", Activity);
+        return InstallTool.CallStatic<string>("getChannelName", YlbAdManager.GetActivity());
     }
 
     /// <summary>
@@ -101,7 +96,7 @@ public static class Tool
     /// </summary>
     public static int GetAppSumNum()
     {
-        return InstallTool.CallStatic<int>("getAppSumNum", Activity);
+        return InstallTool.CallStatic<int>("getAppSumNum", YlbAdManager.GetActivity());
     }
 
     /// <summary>

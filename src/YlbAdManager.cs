@@ -45,7 +45,6 @@ public class YlbAdManager : UnityDoDesSingle<YlbAdManager>
         isShow = false;
         rewardVideoAd.SetInteractionListener(new InteractionListener());
         rewardVideoAd.ShowRewardVideoAd(GetActivity());
-        rewardVideoAd.Dispose();
         rewardVideoAd = null;
     }
 

@@ -57,6 +57,7 @@ namespace UnityEngine
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.t += Time.deltaTime;
             var comps = Objects.ToArray().SelectMany(g => g.comps.ToArray()).ToArray();
+            foreach (var c in comps) if (c.live && !c.started) { c.started = true; Send(c, "Start"); }
             while (fixedTime + Time.fixedDeltaTime <= Time.t + 1e-6)
             {
                 fixedTime += Time.fixedDeltaTime;
@@ -65,7 +66,6 @@ namespace UnityEngine
                 foreach (var c in comps) if (c.live) Send(c, "FixedUpdate");
                 Time.deltaTime = dt;
             }
-            foreach (var c in comps) if (c.live && !c.started) { c.started = true; Send(c, "Start"); }
             foreach (var call in Invokes.ToArray())
             {
                 if (call.at > Time.time) continue;

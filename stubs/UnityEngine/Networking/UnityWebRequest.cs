@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Networking.UnityWebRequest: real HTTP (HttpClient), done when sent; UNITY_WEB_BASE redirects http(s).
+// Stands in for UnityEngine.Networking.UnityWebRequest: real HTTP (HttpClient), done when sent; every http(s) request goes to UNITY_WEB_BASE on this machine.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -89,12 +89,10 @@ namespace UnityEngine.Networking
             {
                 var uri = new Uri(url);
                 var req = new HttpRequestMessage(new HttpMethod(method), uri);
+                // Every request goes to this machine (UNITY_WEB_BASE, else the server stand-in's port), never to the host the code names.
                 string b = Environment.GetEnvironmentVariable("UNITY_WEB_BASE");
-                if (!string.IsNullOrEmpty(b))
-                {
-                    req.RequestUri = new Uri(b.TrimEnd('/') + uri.PathAndQuery);
-                    req.Headers.Host = uri.Authority;
-                }
+                req.RequestUri = new Uri((string.IsNullOrEmpty(b) ? "http://127.0.0.1:5217" : b).TrimEnd('/') + uri.PathAndQuery);
+                req.Headers.Host = uri.Authority;
                 if (body != null) req.Content = new ByteArrayContent(body);
                 foreach (var h in headers)
                     if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null)
