@@ -40,7 +40,7 @@ public static class Host
 
     // ---------- building blocks ----------
 
-    /// <summary>A scene root, inactive while it is built so Awake runs once it is whole.</summary>
+    /// <summary>A scene or prefab root, inactive while it is built so Awake runs once it is whole (Register makes a prefab an asset and active again).</summary>
     static Transform Root(string name)
     {
         var go = new GameObject(name);
@@ -166,12 +166,6 @@ public static class Host
         return Add(go, t);
     }
 
-    /// <summary>Binds what the editor binds on an event: target.method(argument) kept on the event, retargeted by Instantiate.</summary>
-    static void Bind(UnityEngine.Events.UnityEventBase e, UnityEngine.Object target, string method, object argument = null)
-    {
-        e.AddPersistentListener(target, method, argument);
-    }
-
     static void Guide(Component on, int id, int next, MaskEnum mask = MaskEnum.UnderHand)
     {
         Build(on.gameObject, typeof(GuideInfoCollect), c =>
@@ -285,7 +279,7 @@ public static class Host
         var nb = debug.gameObject.AddComponent<NewBehaviourScript>();
         foreach (var m in new[] { "open", "Hide", "Pop", "clear", "ShowReweard", "LoadReweard" })
         {
-            Bind(Add<Button>(debug, m).onClick, nb, m);
+            Add<Button>(debug, m).onClick.AddPersistentListener(nb, m);
         }
 
         foreach (var t in new[] { gm, play, role, player, others, umeng, cam, debug, uiRoot })
@@ -295,9 +289,6 @@ public static class Host
     }
 
     // ---------- prefabs ----------
-
-    /// <summary>A prefab root, inactive while it is built so nothing on it wakes; Register makes it an asset and active again.</summary>
-    static Transform Asset(string name) => Root(name);
 
     static GameObject Register(string path, Transform prefab)
     {
@@ -311,19 +302,19 @@ public static class Host
         // Every panel at "UI/" + its type name (UIManager's path); the home panel is already in the scene.
         foreach (var t in Game.GetTypes().Where(t => typeof(BaseUI).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(HomeMainPlane)))
         {
-            var panel = Asset(t.Name);
+            var panel = Root(t.Name);
             Build(panel.gameObject, t, c => Special(t.Name, panel, c));
             Register("UI/" + t.Name, panel);
         }
 
-        var award = Asset("GetOnLineAward");
+        var award = Root("GetOnLineAward");
         Add<Text>(award, "ShowTimeText");
         Add<Text>(award, "ShowRedPackgeImage/Text");
         Node(award, "AccomplishGetImage").gameObject.SetActive(false);
         Add<IDOnLineAwardScript>(award, "");
         Register("UI/SingInUI/GetOnLineAward", award);
 
-        var zhuan = Asset("zhuan");
+        var zhuan = Root("zhuan");
         zhuan.gameObject.AddComponent<SpriteRenderer>();
         Register("Weapon/zhuan", zhuan);
 
@@ -332,7 +323,7 @@ public static class Host
         {
             for (int g = 1; g <= 6; g++)
             {
-                var model = Asset(r + "_" + g);
+                var model = Root(r + "_" + g);
                 Add<Animator>(model, "model");
                 Add<SpriteRenderer>(model, "model/body");
                 Add<PlayerSwitchWeapons>(model, "model");
@@ -372,7 +363,7 @@ public static class Host
                     var toggle = Add<Toggle>(tiers.transform, "Toggle" + i);
                     toggle.group = tiers;
                     Node(toggle.transform, "Image (4)");
-                    Bind(toggle.onValueChanged, c, "Refresh", i);
+                    toggle.onValueChanged.AddPersistentListener(c, "Refresh", i);
                 }
                 var lose = Node(p, "payLose");
                 lose.gameObject.SetActive(false);
@@ -384,7 +375,7 @@ public static class Host
                 newLose.gameObject.SetActive(false);
                 Add<Text>(newLose, "bg/targetNum/Num");
                 Add<Text>(newLose, "bg/currNum/cNum");
-                Bind(Add<Button>(newLose, "back").onClick, Add<HideGo>(newLose, ""), "hideGo");
+                Add<Button>(newLose, "back").onClick.AddPersistentListener(Add<HideGo>(newLose, ""), "hideGo");
                 Node(p, "tooltipMax").gameObject.SetActive(false);
                 break;
             case "LuckTurntableCanvas":
@@ -411,7 +402,7 @@ public static class Host
                 list.onLineGetButScript = list;
                 break;
             case "RecordPanel":
-                var row = Asset("RecordItem");
+                var row = Root("RecordItem");
                 foreach (var n in new[] { "jine", "driqi", "sriqi" })
                 {
                     Add<Text>(row, n);
@@ -421,7 +412,7 @@ public static class Host
             case "TaskPanel":
                 foreach (var n in new[] { "taskGo", "tentaskGo" })
                 {
-                    var item = Asset(n);
+                    var item = Root(n);
                     Add(item.gameObject, Game.GetType("TaskGo"));
                     typeof(TaskPanel).GetField(n).SetValue(c, Register("UI/" + n, item));
                 }
@@ -431,7 +422,7 @@ public static class Host
 
     static GameObject Day(string name)
     {
-        var day = Asset(name);
+        var day = Root(name);
         day.gameObject.AddComponent<Image>();
         Node(day, "RedBackground/AccomplishSinginImage").gameObject.SetActive(false);
         Add<SIngIDSetScript>(day, "");

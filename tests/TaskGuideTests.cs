@@ -86,13 +86,12 @@ public class TaskGuideTests
     {
         GameStart.Run();
         var home = GameStart.Panel<HomeMainPlane>();
-        var startParent = home.start.transform.parent;
         Assert.True(Guide.IBeStart);
         Assert.Equal(1, Guide.GetcurrGuideId());
         Assert.Equal("Mask", home.start.transform.parent.name);
 
         PlayFirstLevelAndTakeTriple();
-        Assert.Equal(startParent, home.start.transform.parent);
+        Assert.Equal("startNode", home.start.transform.parent.name);
         Assert.Equal(5, Guide.GetcurrGuideId());
         var menu = home.GetComponentInChildren<UpgradeMenu>(true);
         Assert.Equal("Mask", menu.Toggle2.transform.parent.name);

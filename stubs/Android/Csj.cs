@@ -35,7 +35,6 @@ namespace Android.Csj
     public class AdSlot
     {
         public string codeId;
-        public float expressWidth, expressHeight;
     }
 
     [Java("com.bytedance.sdk.openadsdk.AdSlot$Builder")]
@@ -43,7 +42,7 @@ namespace Android.Csj
     {
         readonly AdSlot slot = new AdSlot();
         public AdSlotBuilder setCodeId(string codeId) { slot.codeId = codeId; return this; }
-        public AdSlotBuilder setExpressViewAcceptedSize(float width, float height) { slot.expressWidth = width; slot.expressHeight = height; return this; }
+        public AdSlotBuilder setExpressViewAcceptedSize(float width, float height) { return this; }
         public AdSlot build() { return slot; }
     }
 

@@ -59,13 +59,12 @@ namespace Android.Ylb
     [Java("com.wannuosili.sdk.WNRewardVideoAd")]
     public class WNRewardVideoAd
     {
-        /// The ads this SDK serves are app-download videos (type 5).
-        public const int TypeDownload = 5;
-        AndroidJavaProxy listener, downloadListener;
+        AndroidJavaProxy listener;
 
-        public int getType() { return TypeDownload; }
+        /// The ads this SDK serves are app-download videos (type 5).
+        public int getType() { return 5; }
         public void setInteractionListener(AndroidJavaProxy listener) { this.listener = listener; }
-        public void setDownloadListener(AndroidJavaProxy listener) { downloadListener = listener; }
+        public void setDownloadListener(AndroidJavaProxy listener) { }
 
         public void showRewardVideoAd(Activity activity)
         {

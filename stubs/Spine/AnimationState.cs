@@ -38,7 +38,6 @@ namespace Spine
         public Animation Animation { get; internal set; }
         public bool Loop { get; set; }
         public float TrackTime { get; set; }
-        public float TimeScale { get; set; } = 1;
         internal bool started;
     }
 
@@ -46,9 +45,8 @@ namespace Spine
     {
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
         public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Event e);
-        public event TrackEntryDelegate Start, Complete;
+        public event TrackEntryDelegate Start;
         public event TrackEntryEventDelegate Event;
-        public float TimeScale { get; set; } = 1;
 
         readonly SkeletonData data;
         readonly SortedDictionary<int, TrackEntry> tracks = new SortedDictionary<int, TrackEntry>();
@@ -64,20 +62,19 @@ namespace Spine
             return tracks[trackIndex] = new TrackEntry { TrackIndex = trackIndex, Animation = a, Loop = loop };
         }
 
-        /// <summary>Advances every track, raising Start, the keyed events passed and Complete at each loop end.</summary>
+        /// <summary>Advances every track, raising Start and the keyed events passed.</summary>
         public void Update(float delta)
         {
             foreach (var e in new List<TrackEntry>(tracks.Values))
             {
                 if (!e.started) { e.started = true; Start?.Invoke(e); }
-                float d = Math.Max(e.Animation.Duration, 1e-3f), prev = e.TrackTime, now = prev + delta * TimeScale * e.TimeScale;
+                float d = Math.Max(e.Animation.Duration, 1e-3f), prev = e.TrackTime, now = prev + delta;
                 e.TrackTime = now;
                 for (float cycle = (float)Math.Floor(prev / d) * d; cycle <= now; cycle += d)
                 {
                     if (cycle > 0 && !e.Loop) break;
                     foreach (var ev in e.Animation.Events)
                         if (cycle + ev.Time >= prev && cycle + ev.Time < now) Event?.Invoke(e, ev);
-                    if (cycle + d > prev && cycle + d <= now) Complete?.Invoke(e);
                 }
             }
         }

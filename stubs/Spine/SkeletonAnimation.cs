@@ -30,9 +30,9 @@ namespace Spine.Unity
 
         void Awake() => Initialize();
 
-        public void Initialize(bool overwrite = false)
+        public void Initialize()
         {
-            if (state != null && !overwrite) return;
+            if (state != null) return;
             state = skeletonDataAsset == null ? null : new Spine.AnimationState(skeletonDataAsset.GetSkeletonData(false));
             if (state == null) return;
             if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);

@@ -131,10 +131,8 @@ namespace UnityEngine
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Result<ReturnType>(CallMethod(false, methodName, args)); }
         public void CallStatic(string methodName, params object[] args) { CallMethod(true, methodName, args); }
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Result<ReturnType>(CallMethod(true, methodName, args)); }
-        public FieldType Get<FieldType>(string fieldName) { return GetValue<FieldType>(fieldName, false); }
         public void Set<FieldType>(string fieldName, FieldType val) { SetValue(fieldName, val, false); }
         public FieldType GetStatic<FieldType>(string fieldName) { return GetValue<FieldType>(fieldName, true); }
-        public void SetStatic<FieldType>(string fieldName, FieldType val) { SetValue(fieldName, val, true); }
         public void Dispose() { }
     }
 

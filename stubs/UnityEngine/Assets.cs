@@ -9,10 +9,8 @@ namespace UnityEngine
     public static class Resources
     {
         internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
-        static readonly string[] images = { ".png", ".jpg", ".jpeg" }, sounds = { ".mp3", ".wav", ".ogg" };
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         /// <summary>Registered prefabs, or the file Resources/&lt;path&gt;.&lt;any extension&gt; as the asked type; null when there is none.</summary>
         public static Object Load(string path, Type type)
         {
@@ -23,8 +21,6 @@ namespace UnityEngine
             var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*")
                 .FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path) && !f.EndsWith(".meta")) : null;
             if (file is null) return null;
-            var ext = Path.GetExtension(file).ToLowerInvariant();
-            if (type == typeof(Object)) type = images.Contains(ext) ? typeof(Texture2D) : sounds.Contains(ext) ? typeof(AudioClip) : typeof(TextAsset);
             Object o = type == typeof(Sprite) ? new Sprite { texture = new Texture2D(0, 0) }
                 : type.IsAssignableFrom(typeof(Texture2D)) ? new Texture2D(0, 0)
                 : type == typeof(AudioClip) ? new AudioClip()
@@ -44,7 +40,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public bool LoadImage(byte[] data) => true;
     }
 
     public class Sprite : Object
@@ -56,7 +51,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public byte[] bytes { get; }
-        public TextAsset(string text = "") : this(System.Text.Encoding.UTF8.GetBytes(text)) { }
         internal TextAsset(byte[] data) { bytes = data; }
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public override string ToString() => text;
@@ -73,7 +67,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute, playOnAwake = true;
-        public float volume = 1, pitch = 1;
+        public float volume = 1;
         bool playing, paused;
         float start;
         void OnEnable() { if (playOnAwake && clip is not null) Play(); }
@@ -81,32 +75,23 @@ namespace UnityEngine
         public void Play() { playing = true; paused = false; start = Time.time; }
         public void Stop() => playing = paused = false;
         public void Pause() => paused = true;
-        public void UnPause() => paused = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
-        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
     }
 
-    /// <summary>Records what the scripts ask of it: current state and parameters.</summary>
+    /// <summary>Records what the scripts ask of it: the current state.</summary>
     public class Animator : Behaviour
     {
-        public float speed = 1;
         public string state;
-        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => state = stateName;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void SetBool(string name, bool value) => parameters[name] = value;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
     }
 
     public class SpriteRenderer : Renderer

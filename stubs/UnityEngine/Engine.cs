@@ -18,7 +18,7 @@ namespace UnityEngine
         /// <summary>Raised once per frame after Update.</summary>
         public static event Action Frame;
 
-        internal class Call { public MonoBehaviour b; public string m; public float at, every; }
+        internal class Call { public MonoBehaviour b; public string m; public float at; }
         internal static readonly List<GameObject> Objects = new List<GameObject>();   // scene objects, creation order
         internal static readonly List<Coroutine> Routines = new List<Coroutine>();
         internal static readonly List<Call> Invokes = new List<Call>();
@@ -52,8 +52,6 @@ namespace UnityEngine
         {
             inStep = true;
             Time.frameCount++;
-            Time.unscaledDeltaTime = FrameTime;
-            Time.ut += FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.t += Time.deltaTime;
             var comps = Objects.ToArray().SelectMany(g => g.comps.ToArray()).ToArray();
@@ -69,14 +67,13 @@ namespace UnityEngine
             foreach (var call in Invokes.ToArray())
             {
                 if (call.at > Time.time) continue;
-                if (call.every > 0) call.at += call.every; else Invokes.Remove(call);
-                if (call.b) Send(call.b, call.m); else Invokes.Remove(call);
+                Invokes.Remove(call);
+                if (call.b) Send(call.b, call.m);
             }
             foreach (var c in comps) if (c.live) Send(c, "Update");
             try { Frame?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             foreach (var r in Routines.ToArray()) r.Run();
             Routines.RemoveAll(r => r.done);
-            foreach (var c in comps) if (c.live) Send(c, "LateUpdate");
             foreach (var d in Doomed.ToArray()) if (d.at <= Time.time) { Doomed.Remove(d); Kill(d.o); }
             foreach (var op in Loads.ToArray())
             {
@@ -112,7 +109,7 @@ namespace UnityEngine
             Objects.Clear(); Routines.Clear(); Invokes.Clear(); Doomed.Clear(); Scenes.Clear(); Prefabs.Clear(); Loads.Clear();
             Resources.cache.Clear();
             pendingScene = -1; fixedTime = 0;
-            Time.t = Time.ut = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.frameCount = 0; Time.timeScale = 1;
+            Time.t = 0; Time.deltaTime = 0; Time.frameCount = 0; Time.timeScale = 1;
             SceneManager.active = default;
             PlayerPrefs.Reload();
         }
@@ -289,20 +286,17 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
-        internal readonly string method;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         bool waiting;
         object wait;
         int frame;
         float until;
-        internal Coroutine(MonoBehaviour o, IEnumerator e, string m) { owner = o; root = e; method = m; stack.Push(e); }
+        internal Coroutine(MonoBehaviour o, IEnumerator e) { owner = o; stack.Push(e); }
 
         bool Ready() => !waiting || (Time.frameCount > frame && wait switch
         {
             WaitForSeconds _ => Time.time >= until,
-            WaitForSecondsRealtime _ => Time.unscaledTime >= until,
             Coroutine c => c.done,
             AsyncOperation a => a.isDone,
             CustomYieldInstruction y => !y.keepWaiting,
@@ -333,7 +327,6 @@ namespace UnityEngine
                 waiting = true;
                 frame = Time.frameCount;
                 if (wait is WaitForSeconds w) until = Time.time + w.seconds;
-                if (wait is WaitForSecondsRealtime rt) until = Time.unscaledTime + rt.seconds;
                 return;
             }
         }
@@ -343,13 +336,6 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-        public override bool keepWaiting => false;
     }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -368,13 +354,10 @@ namespace UnityEngine
         public virtual bool isDone => done;
         public virtual float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
         protected internal void Finish()
         {
             done = true;
             progress = 1;
-            completed?.Invoke(this);
         }
     }
 }

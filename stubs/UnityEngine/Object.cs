@@ -18,11 +18,9 @@ namespace UnityEngine
         public override bool Equals(object o) => base.Equals(o);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().FullName + ")";
-        public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         internal Object Copy() => (Object)MemberwiseClone();
 
         public static void Destroy(Object o, float t = 0) { if (Alive(o)) Engine.Doomed.Add((Time.time + t, o)); }
-        public static void DestroyImmediate(Object o) => Engine.Kill(o);
         public static void DontDestroyOnLoad(Object o)
         {
             var g = o as GameObject ?? (o as Component)?.gameObject;
@@ -62,7 +60,6 @@ namespace UnityEngine
             active = value;
             Engine.Refresh(this);
         }
-        public bool CompareTag(string t) => tag == t;
 
         Component Attach(Component c) { c.go = this; comps.Add(c); return c; }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -126,7 +123,6 @@ namespace UnityEngine
                     if (Engine.Method(c.GetType(), methodName) is not null) { any = true; Engine.Send(c, methodName, value); }
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -139,14 +135,11 @@ namespace UnityEngine
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public Component GetComponent(Type t) => go.GetComponent(t);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -162,34 +155,19 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public static void print(object message) => Debug.Log(message);
-
-        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null)
-            => StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, value is null ? null : new[] { value }), methodName);
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine(this, routine, methodName);
+            var c = new Coroutine(this, routine);
             Engine.Routines.Add(c);
             c.Run();
             return c;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine is not null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.Routines) if (c.owner == this && c.root == routine) c.done = true; }
-        public void StopCoroutine(string methodName) { foreach (var c in Engine.Routines) if (c.owner == this && c.method == methodName) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Engine.Routines) if (c.owner == this) c.done = true; }
 
         public void Invoke(string methodName, float time) => Engine.Invokes.Add(new Engine.Call { b = this, m = methodName, at = Time.time + Math.Max(0, time) });
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-            => Engine.Invokes.Add(new Engine.Call { b = this, m = methodName, at = Time.time + Math.Max(0, time), every = repeatRate });
-        public void CancelInvoke() => Engine.Invokes.RemoveAll(c => c.b == this);
-        public void CancelInvoke(string methodName) => Engine.Invokes.RemoveAll(c => c.b == this && c.m == methodName);
-        public bool IsInvoking() => Engine.Invokes.Any(c => c.b == this);
-        public bool IsInvoking(string methodName) => Engine.Invokes.Any(c => c.b == this && c.m == methodName);
     }
 }

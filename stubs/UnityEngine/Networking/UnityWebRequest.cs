@@ -14,9 +14,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler;
         public bool isDone { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
-        public bool isNetworkError { get; private set; }
-        public bool isHttpError => responseCode >= 400;
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 
         public UnityWebRequest(string url, string method = "GET") { this.url = url; this.method = method; }
@@ -26,9 +23,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var r = Web.Send(url, method, headers, uploadHandler?.data);
-            responseCode = r.Code;
             error = r.Error;
-            isNetworkError = r.Code == 0;
             downloadHandler?.Receive(r.Body);
             isDone = true;
             return new UnityWebRequestAsyncOperation { webRequest = this };
@@ -60,7 +55,6 @@ namespace UnityEngine.Networking
         public Texture2D texture { get; private set; }
         // Images are not decoded here: any received body gives a blank texture.
         internal override void Receive(byte[] body) { base.Receive(body); texture = body != null && body.Length > 0 ? new Texture2D(2, 2) : null; }
-        public static Texture2D GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerTexture)?.texture;
     }
 
     public class CertificateHandler

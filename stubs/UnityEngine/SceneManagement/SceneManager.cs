@@ -5,13 +5,11 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool IsValid() => name is not null;
     }
 
     public static class SceneManager
     {
         internal static Scene active;
-        public static int sceneCountInBuildSettings => Engine.Scenes.Count;
         public static Scene GetActiveScene() => active;
         /// <summary>At once from outside the player loop; at the end of the frame from inside it (as Unity: next frame).</summary>
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestLoad(sceneBuildIndex);

@@ -57,16 +57,15 @@ namespace UnityEngine.UI
         [System.Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
         public SliderEvent onValueChanged { get => m_OnValueChanged ??= new SliderEvent(); set => m_OnValueChanged = value; }
-        [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
+        [SerializeField] float m_MaxValue = 1, m_Value;
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
         public float value
         {
             get => m_Value;
             set
             {
-                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                float v = Mathf.Clamp(value, 0, m_MaxValue);
                 if (v == m_Value) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);

@@ -56,23 +56,11 @@ namespace UnityEngine.Events
             {
                 if (c.target == null) continue;
                 object[] args = c.mode != null ? new[] { c.Argument } : hasValue ? new[] { value } : new object[0];
-                MethodInfo m = Find(c.target.GetType(), c.method, args) ?? Find(c.target.GetType(), c.method, args = new object[0]);
+                MethodInfo m = Engine.Method(c.target.GetType(), c.method);
                 if (m == null) throw new MissingMethodException(c.target.GetType().Name, c.method);
-                try { m.Invoke(c.target, args); }
+                try { m.Invoke(c.target, m.GetParameters().Length == 0 ? null : args); }
                 catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
-        }
-
-        static MethodInfo Find(Type t, string name, object[] args)
-        {
-            for (; t != null; t = t.BaseType)
-                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    var ps = m.GetParameters();
-                    if (m.Name == name && ps.Length == args.Length && (args.Length == 0 || (args[0] == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(args[0]))))
-                        return m;
-                }
-            return null;
         }
     }
 
@@ -81,7 +69,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction> calls;
         public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
-        public void RemoveListener(UnityAction call) => calls?.Remove(call);
         public void RemoveAllListeners() => calls?.Clear();
 
         public void Invoke()
@@ -96,7 +83,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction<T0>> calls;
         public void AddListener(UnityAction<T0> call) => (calls ??= new List<UnityAction<T0>>()).Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls?.Remove(call);
         public void RemoveAllListeners() => calls?.Clear();
 
         public void Invoke(T0 arg0)
