@@ -208,6 +208,7 @@ public static class Host
             });
             h.upmenu = upmenu.transform;
             var gauge = Add<RandArticlePower>(h.transform, "powerSlider");
+            gauge.speed = 0.01f;
             Add<Image>(gauge.greengo, "fill");
             Add<Image>(gauge.bluego, "fill");
             h.powerSlider = gauge.transform;
@@ -413,7 +414,7 @@ public static class Host
                 foreach (var n in new[] { "taskGo", "tentaskGo" })
                 {
                     var item = Root(n);
-                    Add(item.gameObject, Game.GetType("TaskGo"));
+                    Add<TaskGo>(item, "");
                     typeof(TaskPanel).GetField(n).SetValue(c, Register("UI/" + n, item));
                 }
                 break;
@@ -506,7 +507,7 @@ public static class Host
         return true;
     }
 
-    /// <summary>The plain renderer: each active panel under UIRoot with the texts of its active Text components.</summary>
+    /// <summary>The plain renderer: each active panel under UIRoot with the texts of its active Text components, then the role's active sprites under "player".</summary>
     static void Show()
     {
         var ui = GameObject.Find("UIRoot");
@@ -526,6 +527,15 @@ public static class Host
             foreach (var t in own)
             {
                 Console.WriteLine("  " + PathOf(t.transform, panel != null ? panel.transform : ui.transform) + ": " + t.text);
+            }
+        }
+        var player = GameObject.Find("player");
+        if (player != null)
+        {
+            Console.WriteLine("[player]");
+            foreach (var r in player.GetComponentsInChildren<SpriteRenderer>())
+            {
+                Console.WriteLine("  " + PathOf(r.transform, player.transform));
             }
         }
     }

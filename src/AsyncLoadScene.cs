@@ -22,7 +22,6 @@ public class AsyncLoadScene : MonoBehaviour
         LoadScene();
 
         Debug.Log(UnityDoDesSingle<GameDataManager>.Get.GameDataModel.Token);
-        // 联网判断与 GoWorkPanle.UpdateGame 相同：它到主场景才运行，冷启动时这里还没有设置 IsHaveWifi
         GameManager.IsHaveWifi = Application.internetReachability != NetworkReachability.NotReachable;
         if (GameManager.IsHaveWifi)
         {

@@ -14,7 +14,7 @@ public class CsjAdManager : UnityDoDesSingle<CsjAdManager>
     bool isShowFeed = false;
 
     /// <summary>
-    /// 第一次使用时创建：未初始化就展示时由SDK回报错误，而不是空引用
+    /// 第一次使用时创建
     /// </summary>
     AndroidJavaObject AdNative
     {

@@ -14,7 +14,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
 
     public bool IsOpenHB     //是否开启红包功能
     {
-        get { return false; }
+        get { return true; }
     }
     public string DownLoadApkUrl = "http://203.0.113.195/6666.apk"; //下载链接 检测更新
     public string DownLoadVersion = "";//版本
@@ -244,8 +244,6 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     #region 数据操作
     public void AddHb(int glod = 0)
     {
-        // IsOpenHB always returns false, so this method always returns here and the red-envelope
-        // balance is never raised by it.
         if (!IsOpenHB)
         {
             return;
@@ -798,7 +796,6 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
             }); //判断是否是同一天
             if (string.IsNullOrEmpty(GameDataModel.AdToken))
             {
-                // IsOpenHB is false, so AdSLogin is never reached from this loop.
                 if (GameManager.IsHaveWifi&&IsOpenHB)
                 {
                     UnityDoDesSingle<HttpTool>.Get.AdSLogin();

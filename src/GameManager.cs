@@ -123,13 +123,7 @@ public class GameManager : MonoBehaviour
         // Opening and at once hiding TaskPanel creates the panel without leaving it on screen.
         UnityDoDesSingle<UIManager>.Get.OpenUI<TaskPanel>();
         UnityDoDesSingle<UIManager>.Get.HideUI<TaskPanel>();
-        if(goworkPanle == null)
-        {
-            goworkPanle = UnityDoDesSingle<UIManager>.Get.GetPanel<GoWorkPanle>();
-        }
-        // The network loop's first pass runs at once and sets IsHaveWifi, so offline earnings and
-        // the apk refresh below run when the device is online now.
-        StartCoroutine(goworkPanle.UpdateGame());
+        StartCoroutine(UnityDoDesSingle<UIManager>.Get.GetPanel<GoWorkPanle>().UpdateGame());
         if (IsHaveWifi)
         {
             OffLineEarnings();
@@ -137,6 +131,10 @@ public class GameManager : MonoBehaviour
         }
         UnityDoDesSingle<AdManager>.Get.ShowSplashAd();
 
+        if(goworkPanle == null)
+        {
+            goworkPanle = UnityDoDesSingle<UIManager>.Get.GetPanel<GoWorkPanle>();
+        }
         MijiFun();
         // The miji button shows only when JudgeInstall returns false and the level is at least 7.
         // OnApplicationPause repeats the same check.
@@ -319,9 +317,9 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true without calling Android when IsOpenHB is false, which hides the miji button and
-    /// lets MijiFun grant the settings reward. Otherwise it asks the Java helper through the
-    /// current activity, so it needs the Android player.
+    /// Asks the Java helper through the current activity whether the app lacks the permission; true
+    /// hides the miji button and lets MijiFun grant the settings reward. Returns true without
+    /// calling Android when IsOpenHB is false.
     /// </summary>
     public bool JudgeInstall()
     {

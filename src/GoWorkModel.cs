@@ -13,7 +13,7 @@ public class GoWorkModel
     /// <summary>
     /// 今日剩余打工次数
     /// </summary>
-    public int goWorkNum = 3;//每天3次（所选的平常值）
+    public int goWorkNum = 3;//每天3次
     /// <summary>
     /// 打工完成时间（DateTime 文本）
     /// </summary>

@@ -95,6 +95,22 @@ public class OffLineTimer : UnityDoDesSingle<OffLineTimer>
     }
 
     /// <summary>
+    /// 切到后台、退出时记下下线时间（这时网络请求来不及完成，取设备时钟）
+    /// </summary>
+    void OnApplicationPause(bool pause)
+    {
+        if (pause)
+        {
+            PlayerPrefs.SetString(OffTimeKey, DateTime.Now.ToString(TimeFormat));
+        }
+    }
+
+    void OnApplicationQuit()
+    {
+        OnApplicationPause(true);
+    }
+
+    /// <summary>
     /// 今天和上次登入是否同一天（没有登入记录算同一天）
     /// </summary>
     public void IsSameDate(Action<bool> action)

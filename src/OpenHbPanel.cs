@@ -48,6 +48,7 @@ public class OpenHbPanel : BaseUI
         {
             shou.SetActive(true);
         }
+        open.onClick.RemoveAllListeners();
         open.onClick.AddListener(()=> {
             int hbnum = 0;
             if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade <= 7 && !UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser)

@@ -153,7 +153,6 @@ public class PlayController : MonoBehaviour
         skeletonGraphic.state.Event += HandleEvent;
 
         Init();
-        // 载入当前角色的形象，武器随之叠上
         UpdatePlay();
         click.onClick.AddListener(up);
         #endregion

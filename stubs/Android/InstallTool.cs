@@ -14,7 +14,12 @@ namespace Android
 
         public static bool lacksPermission(Activity activity) { return !Device.PermissionsGranted; }
 
-        public static void goAppDetailSettingIntent(Activity activity) { Debug.Log("Android: open the app's settings page"); }
+        /// <summary>The app's settings page: the player switches the app's permission there.</summary>
+        public static void goAppDetailSettingIntent(Activity activity)
+        {
+            Device.PermissionsGranted = !Device.PermissionsGranted;
+            Debug.Log("Android: app settings page, permission " + (Device.PermissionsGranted ? "granted" : "withdrawn"));
+        }
 
         public static void InstallAPK(Activity activity, string path) { Debug.Log("Android: install APK " + path); }
     }
