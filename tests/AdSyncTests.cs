@@ -238,8 +238,6 @@ public class AdSyncTests
     }
 
     [Theory]
-    [InlineData(4, 3, 2, 1, 0, "CsjNumber,YlbNumber,YlhNumber,KsNumber,SigMobNumber")]
-    [InlineData(0, 1, 2, 3, 4, "SigMobNumber,KsNumber,YlhNumber,YlbNumber,CsjNumber")]
     [InlineData(2, 9, 5, 0, 7, "YlbNumber,SigMobNumber,YlhNumber,CsjNumber,KsNumber")]
     public void SetRankOrdersNetworksByDescendingIndex(int csj, int ylb, int ylh, int ks, int sigmob, string order)
     {

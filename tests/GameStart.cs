@@ -14,6 +14,9 @@ public static class GameStart
 {
     public static string Server => Environment.GetEnvironmentVariable("UNITY_WEB_BASE") ?? "http://127.0.0.1:5217";
     static readonly StringWriter log = new StringWriter();
+    static string data;
+
+    static GameStart() => AppDomain.CurrentDomain.ProcessExit += (_, _) => DeleteData();
 
     /// <summary>Everything the game printed since the last Run.</summary>
     public static string Log => log.ToString();
@@ -25,11 +28,21 @@ public static class GameStart
         Engine.Reset();
         log.GetStringBuilder().Clear();
         Console.SetOut(log);
-        var data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        DeleteData();
+        data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA", data);
         Host.Setup();
         SceneManager.LoadScene(0);
         Engine.Wait(seconds);
+    }
+
+    /// <summary>The last run's data folder goes when the next run starts or the test process ends.</summary>
+    static void DeleteData()
+    {
+        if (data != null && Directory.Exists(data))
+        {
+            Directory.Delete(data, true);
+        }
     }
 
     /// <summary>A tap on the Button or Toggle at path, then one frame.</summary>

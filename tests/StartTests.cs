@@ -14,7 +14,9 @@ public class StartTests
         Assert.Equal("0", home.glod_text.text);
         Assert.Equal("0", home.hbMoney_text.text);
         Assert.True(GameManager.IsHaveWifi);
-        Assert.True(GameStart.Panel<TaskPanel>() != null);
+        var tasks = GameObject.Find("UIRoot").GetComponentInChildren<TaskPanel>(true);
+        Assert.False(tasks.gameObject.activeSelf);
+        Assert.True(tasks.parent.childCount > 0);
         GameStart.NoErrors();
     }
 

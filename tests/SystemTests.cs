@@ -9,7 +9,10 @@ using Xunit;
 
 public class SystemTests
 {
-    static AudioSource[] Sources => GameObject.Find("AudioManager").GetComponents<AudioSource>();
+    static AudioSource[] Sources => GameObject.Find("AudioManager").GetComponentsInChildren<AudioSource>();
+
+    /// <summary>The last Play, Pause or Stop the AudioSources logged for the clip.</summary>
+    static string LastAudio(string clip) => GameStart.Log.Split('\n').Last(l => l.StartsWith("AudioSource ") && l.EndsWith(" " + clip));
 
     [Fact]
     public void BackgroundMusicPlaysFromMainAndPausesForSplashAdAndWithdrawPanel()
@@ -22,14 +25,14 @@ public class SystemTests
         var bg = Sources[0];
         Assert.Equal("背景", bg.clip.name);
         Assert.True(bg.loop);
-        Assert.False(bg.isPlaying);
+        Assert.Equal("AudioSource Pause 背景", LastAudio("背景"));
         Engine.Wait(2);
-        Assert.True(bg.isPlaying);
+        Assert.Equal("AudioSource Play 背景", LastAudio("背景"));
         GameStart.Click("Withdrawbut");
         Assert.True(GameStart.Panel<WithdrawPanel>().gameObject.activeInHierarchy);
-        Assert.False(bg.isPlaying);
+        Assert.Equal("AudioSource Pause 背景", LastAudio("背景"));
         GameStart.Click("WithdrawPanel(Clone)/back");
-        Assert.True(bg.isPlaying);
+        Assert.Equal("AudioSource Play 背景", LastAudio("背景"));
         GameStart.NoErrors();
     }
 
@@ -44,11 +47,12 @@ public class SystemTests
         Assert.Equal(before + 2, Sources.Length);
         Assert.All(Sources.Skip(before), s => Assert.Equal("欢呼", s.clip.name));
         Engine.Wait(0.2f);
+        Assert.Equal(2, GameStart.Log.Split('\n').Count(l => l == "AudioSource Stop 欢呼"));
         audio.PlaySound("欢呼");
         audio.PlaySound("欢呼");
         audio.PlaySound("欢呼");
         Assert.Equal(before + 3, Sources.Length);
-        Assert.True(Sources[0].isPlaying);
+        Assert.Equal("AudioSource Play 背景", LastAudio("背景"));
     }
 
     static void LoadTables()
@@ -83,7 +87,7 @@ public class SystemTests
     public void CsvRowsSkipTheTypeRowNameFieldsBeforeTheBarAndDropWhatFollowsTheLastBreak(string csv, string expected)
     {
         GameStart.Run(0);
-        var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        var dir = Path.Combine(Application.persistentDataPath, "StreamingAssets");
         Directory.CreateDirectory(Path.Combine(dir, "Csv"));
         foreach (var f in Directory.GetFiles(Path.Combine(Engine.StreamingAssetsPath, "Csv")))
         {
@@ -103,14 +107,14 @@ public class SystemTests
     public void LifecycleAndGameEventsReachTheAnalytics()
     {
         GameStart.Run();
-        Umeng.Analytics.Calls.Clear();
+        int from = GameStart.Log.Length;
         Engine.SendPause(true);
         Engine.SendPause(false);
         GameStart.Click("upmenu/SpeedPlane/up_button");
         Engine.Wait(2);
         GameStart.Click("start");
         Engine.SendQuit();
-        var calls = Umeng.Analytics.Calls;
+        var calls = GameStart.Log.Substring(from).Split('\n').Where(l => l.StartsWith("Umeng ")).Select(l => l.Substring("Umeng ".Length)).ToList();
         Assert.Equal(new[] { "onPause", "onResume" }, calls.Take(2));
         Assert.Contains("StartLevel 1", calls);
         Assert.Contains("Event RewardVideo UpgradeVideo", calls);

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, OutQuad, InOutQuad, OutCirc, InOutCirc }
-    public enum LoopType { Restart, Yoyo }
+    public enum Ease { OutQuad, OutCirc, InOutCirc }
+    public enum LoopType { Yoyo }
     public enum RotateMode { Fast, FastBeyond360 }
 
     public abstract class Tween
@@ -73,8 +73,6 @@ namespace DG.Tweening
         {
             switch (e)
             {
-                case Ease.Linear: return p;
-                case Ease.InOutQuad: return p < 0.5f ? 2 * p * p : 1 - 2 * (1 - p) * (1 - p);
                 case Ease.OutCirc: return (float)Math.Sqrt(1 - (p - 1) * (p - 1));
                 case Ease.InOutCirc:
                     return p < 0.5f ? (1 - (float)Math.Sqrt(1 - 4 * p * p)) / 2 : (1 + (float)Math.Sqrt(1 - (2 * p - 2) * (2 * p - 2))) / 2;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's assets and their components: Resources, Sprite, Texture, TextAsset, AudioClip, AudioSource, Camera, Animator, renderers.
+// Stands in for Unity's assets and their components: Resources, Sprite, Texture, TextAsset, AudioClip, AudioSource, Camera, Animator, SpriteRenderer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,7 +53,6 @@ namespace UnityEngine
         public byte[] bytes { get; }
         internal TextAsset(byte[] data) { bytes = data; }
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
-        public override string ToString() => text;
     }
 
     /// <summary>Blank clips: no samples, length 0.</summary>
@@ -62,19 +61,17 @@ namespace UnityEngine
         public float length => 0;
     }
 
-    /// <summary>Plays for the clip's length (0 for blank clips) unless it loops.</summary>
+    /// <summary>Logs what it is asked to do with its clip, e.g. "AudioSource Play 背景".</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, playOnAwake = true;
         public float volume = 1;
-        bool playing, paused;
-        float start;
         void OnEnable() { if (playOnAwake && clip is not null) Play(); }
-        public bool isPlaying => playing && !paused && (loop || Time.time < start + (clip is null ? 0 : clip.length));
-        public void Play() { playing = true; paused = false; start = Time.time; }
-        public void Stop() => playing = paused = false;
-        public void Pause() => paused = true;
+        void Log(string call) => Debug.Log("AudioSource " + call + " " + clip?.name);
+        public void Play() => Log("Play");
+        public void Stop() => Log("Stop");
+        public void Pause() => Log("Pause");
     }
 
     public class Camera : Behaviour
@@ -82,19 +79,9 @@ namespace UnityEngine
         public float orthographicSize = 5;
     }
 
-    /// <summary>Records what the scripts ask of it: the current state.</summary>
-    public class Animator : Behaviour
-    {
-        public string state;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) => state = stateName;
-    }
+    public class Animator : Behaviour { }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-    }
-
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Sprite sprite;
         public Color color = Color.white;

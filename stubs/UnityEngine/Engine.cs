@@ -1,4 +1,4 @@
-// Stand-in for the Unity player itself: the host-facing API (not Unity's) that loads scenes, holds prefabs and steps the player loop.
+// Stands in for the Unity player itself: the host-facing API (not Unity's) that loads scenes, holds prefabs and steps the player loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,7 +77,6 @@ namespace UnityEngine
             foreach (var d in Doomed.ToArray()) if (d.at <= Time.time) { Doomed.Remove(d); Kill(d.o); }
             foreach (var op in Loads.ToArray())
             {
-                op.progress = 0.9f;
                 if (!op.allowSceneActivation) continue;
                 Loads.Remove(op);
                 Load(op.scene);
@@ -124,7 +123,7 @@ namespace UnityEngine
         {
             foreach (var g in Objects.Where(g => g.transform.parentT is null && !g.ddol).ToArray()) Kill(g);
             var s = Scenes[index];
-            SceneManager.active = new Scene { name = s.name, buildIndex = index };
+            SceneManager.active = new Scene { name = s.name };
             Hold++;
             try { s.build?.Invoke(); }
             finally { Hold--; }
@@ -187,7 +186,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object original, Transform parent, bool world, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object original, Transform parent, bool world)
         {
             var src = original as GameObject ?? (original as Component)?.gameObject;
             if (src is null) { var copy = original.Copy(); copy.name = original.name + "(Clone)"; return copy; }
@@ -201,8 +200,8 @@ namespace UnityEngine
                     if (p.Key is Component a && a is not Transform) CopyFields(a, (Component)p.Value, map);
                 root.name = src.name + "(Clone)";
                 var t = root.transform;
-                t.localPosition = pos ?? (parent is not null && !world ? src.transform.localPosition : src.transform.position);
-                t.localRotation = rot ?? (parent is not null && !world ? src.transform.localRotation : src.transform.rotation);
+                t.localPosition = parent is not null && !world ? src.transform.localPosition : src.transform.position;
+                t.localRotation = parent is not null && !world ? src.transform.localRotation : src.transform.rotation;
                 if (parent is not null) t.SetParent(parent, world);
             }
             finally { Hold--; }
@@ -213,7 +212,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject g, Dictionary<object, object> map)
         {
             var n = new GameObject(g.name, g.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes)
-            { active = g.active, tag = g.tag, layer = g.layer };
+            { active = g.active, tag = g.tag };
             map[g] = n;
             var t = n.transform;
             map[g.transform] = t;
@@ -323,7 +322,7 @@ namespace UnityEngine
                     continue;
                 }
                 wait = top.Current;
-                if (wait is IEnumerator e && wait is not CustomYieldInstruction) { stack.Push(e); continue; }
+                if (wait is IEnumerator e) { stack.Push(e); continue; }
                 waiting = true;
                 frame = Time.frameCount;
                 if (wait is WaitForSeconds w) until = Time.time + w.seconds;
@@ -338,12 +337,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     /// <summary>Base of scene loads and web requests; a coroutine yielding it waits until isDone.</summary>
@@ -352,12 +348,10 @@ namespace UnityEngine
         internal int scene;
         bool done;
         public virtual bool isDone => done;
-        public virtual float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
         protected internal void Finish()
         {
             done = true;
-            progress = 1;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's object model: Object, GameObject, Component, Behaviour, MonoBehaviour.
+// Stands in for Unity's object model: Object, GameObject, Component, Behaviour, MonoBehaviour.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,10 +27,7 @@ namespace UnityEngine
             if (Alive(g)) Engine.Mark(g.transform.root.gameObject, true);
         }
         public static T Instantiate<T>(T original, Transform parent = null, bool instantiateInWorldSpace = false) where T : Object
-            => (T)Engine.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
-            => (T)Engine.Clone(original, parent, true, position, rotation);
-        public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
+            => (T)Engine.Clone(original, parent, instantiateInWorldSpace);
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
             => Engine.Objects.ToArray().Where(g => includeInactive || g.activeInHierarchy)
                 .SelectMany(g => g.comps.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
@@ -41,7 +38,6 @@ namespace UnityEngine
         internal readonly List<Component> comps = new List<Component>();
         internal bool active = true, asset, ddol;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
@@ -76,7 +72,6 @@ namespace UnityEngine
         }
         public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         internal IEnumerable<GameObject> Tree(bool inactive)
         {
             if (!inactive && !activeInHierarchy) yield break;
@@ -115,17 +110,15 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 
         /// <summary>Calls the method (private too) on every MonoBehaviour of this object; not on inactive objects.</summary>
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
             bool any = false;
             if (activeInHierarchy)
                 foreach (var c in comps.OfType<MonoBehaviour>().ToArray())
                     if (Engine.Method(c.GetType(), methodName) is not null) { any = true; Engine.Send(c, methodName, value); }
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (!any) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Component : Object
     {
@@ -134,8 +127,6 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public Component GetComponent(Type t) => go.GetComponent(t);
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);

@@ -1,11 +1,8 @@
-// Stand-in for Unity's runtime services: Time, Application, Screen, Debug, PlayerPrefs, JsonUtility and the script attributes.
+// Stands in for Unity's runtime services: Time, Application, Screen, Debug, PlayerPrefs, JsonUtility and the script attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Text.Json;
-using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
@@ -15,11 +12,11 @@ namespace UnityEngine
         public static float time => (float)t;
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static int frameCount { get; internal set; }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -64,34 +61,16 @@ namespace UnityEngine
         public static void Save() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(P));
     }
 
-    /// <summary>Public fields and [SerializeField] fields, no properties, as Unity's JsonUtility.</summary>
+    /// <summary>Public fields, as Unity's JsonUtility (the game's JSON types have only those).</summary>
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions
-        {
-            IncludeFields = true,
-            NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals,
-            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { Fields } }
-        };
-        static void Fields(JsonTypeInfo ti)
-        {
-            if (ti.Kind != JsonTypeInfoKind.Object) return;
-            foreach (var p in ti.Properties.ToList())
-                if (p.AttributeProvider is not FieldInfo f || f.IsDefined(typeof(NonSerializedAttribute))) ti.Properties.Remove(p);
-            foreach (var f in ti.Type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.IsDefined(typeof(SerializeField))))
-            {
-                var p = ti.CreateJsonPropertyInfo(f.FieldType, f.Name);
-                p.Get = f.GetValue;
-                p.Set = f.SetValue;
-                ti.Properties.Add(p);
-            }
-        }
-        public static string ToJson(object obj) => obj is null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
-        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, options);
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
+        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler;
         public DownloadHandler downloadHandler;
         public bool isDone { get; private set; }
-        public string error { get; private set; }
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 
         public UnityWebRequest(string url, string method = "GET") { this.url = url; this.method = method; }
@@ -23,7 +22,6 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var r = Web.Send(url, method, headers, uploadHandler?.data);
-            error = r.Error;
             downloadHandler?.Receive(r.Body);
             isDone = true;
             return new UnityWebRequestAsyncOperation { webRequest = this };
@@ -34,7 +32,6 @@ namespace UnityEngine.Networking
     {
         public UnityWebRequest webRequest { get; internal set; }
         public override bool isDone => true;
-        public override float progress => 1f;
     }
 
     public class UploadHandler { public byte[] data { get; internal set; } }
@@ -65,7 +62,7 @@ namespace UnityEngine.Networking
     /// <summary>The shared transport of UnityWebRequest and WWW.</summary>
     internal static class Web
     {
-        internal class Result { public long Code; public string Error; public byte[] Body = new byte[0]; public Dictionary<string, string> Headers = new Dictionary<string, string>(); }
+        internal class Result { public string Error; public byte[] Body = new byte[0]; public Dictionary<string, string> Headers = new Dictionary<string, string>(); }
 
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { AllowAutoRedirect = false, UseCookies = false }) { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -75,7 +72,7 @@ namespace UnityEngine.Networking
             if (!url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
-                if (File.Exists(path)) { r.Body = File.ReadAllBytes(path); r.Code = 200; }
+                if (File.Exists(path)) r.Body = File.ReadAllBytes(path);
                 else r.Error = "Cannot connect to destination host";
                 return r;
             }
@@ -92,16 +89,13 @@ namespace UnityEngine.Networking
                     if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null)
                         req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 using var resp = client.Send(req);
-                r.Code = (long)resp.StatusCode;
                 r.Body = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                r.Headers["STATUS"] = "HTTP/" + resp.Version + " " + r.Code + " " + resp.ReasonPhrase;
                 foreach (var h in resp.Headers) r.Headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                 foreach (var h in resp.Content.Headers) r.Headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                if (r.Code >= 400) r.Error = "HTTP/1.1 " + r.Code + " " + resp.ReasonPhrase;
+                if ((int)resp.StatusCode >= 400) r.Error = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
             }
             catch (Exception e)
             {
-                r.Code = 0;
                 r.Error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
             return r;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.SocialPlatforms namespace (imported, no type used).
+// Stands in for Unity's UnityEngine.SocialPlatforms namespace (imported, no type used).
 namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser { }

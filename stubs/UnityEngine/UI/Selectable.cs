@@ -14,7 +14,7 @@ namespace UnityEngine.UI
     {
         [System.Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get => m_OnClick ??= new ButtonClickedEvent(); set => m_OnClick = value; }
+        public ButtonClickedEvent onClick => m_OnClick ??= new ButtonClickedEvent();
 
         /// <summary>Stub-only: a tap on the button.</summary>
         public void Click() { if (Tappable) onClick.Invoke(); }
@@ -24,7 +24,7 @@ namespace UnityEngine.UI
     {
         [System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
-        public ToggleEvent onValueChanged { get => m_OnValueChanged ??= new ToggleEvent(); set => m_OnValueChanged = value; }
+        public ToggleEvent onValueChanged => m_OnValueChanged ??= new ToggleEvent();
         public ToggleGroup group;
         [SerializeField] bool m_IsOn;
 
@@ -54,27 +54,11 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [System.Serializable] public class SliderEvent : UnityEvent<float> { }
-        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-        public SliderEvent onValueChanged { get => m_OnValueChanged ??= new SliderEvent(); set => m_OnValueChanged = value; }
         [SerializeField] float m_MaxValue = 1, m_Value;
 
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                float v = Mathf.Clamp(value, 0, m_MaxValue);
-                if (v == m_Value) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, 0, m_MaxValue); }
     }
 
-    public class InputField : Selectable
-    {
-        public string text = "";
-    }
+    public class InputField : Selectable { }
 }

@@ -8,32 +8,13 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>A call bound in the editor: method name on a target object, with an optional fixed argument of the kind in mode.</summary>
+    /// <summary>A call bound in the editor: method name on a target object, with an optional fixed int argument (mode "Int32").</summary>
     [Serializable]
     public class PersistentCall
     {
         public Object target;
         public string method, mode;
-        public Object objectArgument;
-        public string stringArgument;
         public int intArgument;
-        public float floatArgument;
-        public bool boolArgument;
-
-        internal void Set(object a)
-        {
-            mode = a?.GetType().Name;
-            if (a is Object o) { objectArgument = o; mode = "Object"; }
-            else if (a is string s) stringArgument = s;
-            else if (a is int i) intArgument = i;
-            else if (a is float f) floatArgument = f;
-            else if (a is bool b) boolArgument = b;
-        }
-
-        internal object Argument => mode switch
-        {
-            "Object" => objectArgument, "String" => stringArgument, "Int32" => intArgument, "Single" => floatArgument, "Boolean" => boolArgument, _ => null
-        };
     }
 
     [Serializable]
@@ -42,10 +23,9 @@ namespace UnityEngine.Events
         [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         /// <summary>Stub-only: binds target.methodName as the editor's event list would (copied and retargeted by Instantiate).</summary>
-        public void AddPersistentListener(Object target, string methodName, object argument = null)
+        public void AddPersistentListener(Object target, string methodName, int? argument = null)
         {
-            var c = new PersistentCall { target = target, method = methodName };
-            c.Set(argument);
+            var c = new PersistentCall { target = target, method = methodName, mode = argument.HasValue ? "Int32" : null, intArgument = argument ?? 0 };
             (m_PersistentCalls ??= new List<PersistentCall>()).Add(c);
         }
 
@@ -55,7 +35,7 @@ namespace UnityEngine.Events
             foreach (var c in m_PersistentCalls.ToArray())
             {
                 if (c.target == null) continue;
-                object[] args = c.mode != null ? new[] { c.Argument } : hasValue ? new[] { value } : new object[0];
+                object[] args = c.mode != null ? new object[] { c.intArgument } : hasValue ? new[] { value } : new object[0];
                 MethodInfo m = Engine.Method(c.target.GetType(), c.method);
                 if (m == null) throw new MissingMethodException(c.target.GetType().Name, c.method);
                 try { m.Invoke(c.target, m.GetParameters().Length == 0 ? null : args); }
@@ -83,7 +63,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction<T0>> calls;
         public void AddListener(UnityAction<T0> call) => (calls ??= new List<UnityAction<T0>>()).Add(call);
-        public void RemoveAllListeners() => calls?.Clear();
 
         public void Invoke(T0 arg0)
         {
