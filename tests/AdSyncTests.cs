@@ -117,9 +117,11 @@ public class AdSyncTests
         GameStart.Click("WithdrawPanel(Clone)/shou/extract");
         Engine.Wait(2);
         Assert.NotEqual("", Model.Token);
+        Assert.False(string.IsNullOrEmpty(Model.AdToken));
         Ads.ShowRewardAd();
         Engine.Wait(2);
         Assert.Equal(1, Model.AdSunNum);
+        Assert.Contains("stat/incview\ns网络请求返回数据{\"status\":1,\"message\":\"ok\"", GameStart.Log);
         string level = null;
         HttpTool.Get.GetGameData(s => level = JsonMapper.ToObject(s)["data"]["Level"].ToString());
         Engine.Wait(0.5f);
@@ -207,6 +209,8 @@ public class AdSyncTests
             GameStart.Click("DownLoadTaskPanel(Clone)/get");
             Assert.Equal("1000", GameStart.Panel<AwardPanel>().hbMoney_text.text);
             GameStart.Click("AwardPanel(Clone)/get");
+            Engine.Wait(2);
+            Assert.Equal(1000, GameStart.Data.HbMoney);
             Assert.Equal("今日次数：1/5", panel.ciShu_text.text);
             Assert.False(panel.get.interactable);
             Model.AccomplishDownLoadTaskNum = 5;

@@ -45,6 +45,15 @@ public static class GameStart
         }
     }
 
+    /// <summary>The game started again on the same data folder.</summary>
+    public static void Restart()
+    {
+        Engine.Reset();
+        Host.Setup();
+        SceneManager.LoadScene(0);
+        Engine.Wait(8);
+    }
+
     /// <summary>A tap on the Button or Toggle at path, then one frame.</summary>
     public static void Click(string path)
     {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -15,7 +14,7 @@ public class PlayTests
     static bool Shown(Component c) => c.gameObject.activeInHierarchy;
 
     /// <summary>Home start, then a tap on "click" per value with the sweeping gauge standing at that value, until settlement is up.</summary>
-    static void PlayLevel(params float[] gauge)
+    internal static void PlayLevel(params float[] gauge)
     {
         Engine.Wait(1);
         GameStart.Click("start");
@@ -69,16 +68,23 @@ public class PlayTests
     }
 
     [Theory]
-    [InlineData("next", 1)]
-    [InlineData("three", 3)]
-    public void ClaimingTheSettlementPaysTheRoundsCoinsAndReturnsHome(string button, int times)
+    [InlineData("next")]
+    [InlineData("three")]
+    public void AWinCreditsTheRoundsGoldAndTheRedEnvelopeSettlementPaysDirectlyOrTimesNThroughAnAd(string button)
     {
         GameStart.Run();
         PlayLevel(100, 100);
+        Assert.Equal(60, Data.Gold);
+        Assert.Equal("直接领取", Settlement.next.GetComponent<Text>().text);
+        Assert.Equal("当前余额：0红包币≈0.00元", Settlement.tishiqian_text.text);
+        int hb = int.Parse(Settlement.rewardNum_text.text);
+        int times = button == "next" ? 1 : Data.GetAwardMultiplicity(out _);
         Assert.True(GameManager.IsOpenFee);
         GameStart.Click(button);
         Engine.Wait(3);
-        Assert.Equal(60 + 60 * times, Data.Gold);
+        Assert.Equal(hb * times, Data.HbMoney);
+        Assert.Equal((hb * times).ToString(), GameStart.Panel<HomeMainPlane>().hbMoney_text.text);
+        Assert.Equal(60, Data.Gold);
         Assert.False(Shown(Settlement));
         Assert.NotNull(GameObject.Find("start"));
         Assert.False(GameManager.IsOpenFee);
@@ -136,14 +142,17 @@ public class PlayTests
     [Theory]
     [InlineData("get", 1)]
     [InlineData("threeGet", 3)]
-    public void StartingAfterHalfAnHourOfflineOffersTheEarnings(string button, int times)
+    public void OfflineEarningsCountFromLeavingTheGameNotFromItsStart(string button, int times)
     {
         GameStart.Run();
+        // Half an hour played since the start stored its off time; quitting stores a new one.
         PlayerPrefs.SetString("OffLineTime", DateTime.Now.AddMinutes(-30).ToString("yyyy-MM-dd HH:mm:ss"));
-        Engine.Reset();
-        Host.Setup();
-        SceneManager.LoadScene(0);
-        Engine.Wait(8);
+        Engine.SendQuit();
+        GameStart.Restart();
+        Assert.False(Shown(GameStart.Panel<OffLineEarningsPanel>()));
+
+        PlayerPrefs.SetString("OffLineTime", DateTime.Now.AddMinutes(-30).ToString("yyyy-MM-dd HH:mm:ss"));
+        GameStart.Restart();
         var panel = GameStart.Panel<OffLineEarningsPanel>();
         Assert.True(Shown(panel));
         Assert.Equal("150", panel.goldText.text);

@@ -31,6 +31,7 @@ public class RewardTests
         GameStart.Click(Get);
         Engine.Wait(2);
         Assert.False(Award.gameObject.activeSelf);
+        Assert.Equal("50", GameStart.Panel<HomeMainPlane>().hbMoney_text.text);
         Assert.Equal(1, SingManagerScript.SingInNumber);
         Assert.False(GameObject.Find(Claim).GetComponent<Button>().enabled);
         var days = GameObject.Find("SinginCanvas(Clone)/SinginBGImage/SingInList").GetComponentsInChildren<SIngIDSetScript>();
@@ -151,6 +152,7 @@ public class RewardTests
         Assert.Equal(GameManager.OnlineRewards[0].ToString(), Award.hbMoney_text.text);
         GameStart.Click(Get);
         Engine.Wait(2);
+        Assert.Equal(GameManager.OnlineRewards[0], GameStart.Data.HbMoney);
         Assert.Equal(1, OnLineTimeManagerScript.OnLineGetAwardCount);
         Assert.False(GameObject.Find(OnlineClaim).GetComponent<Button>().enabled);
         var tiles = GameObject.Find("SinginCanvas(Clone)/OnLineAward/AwardList").GetComponentsInChildren<IDOnLineAwardScript>();
@@ -196,6 +198,7 @@ public class RewardTests
         Engine.Wait(2);
         Assert.Equal("5000", Award.hbMoney_text.text);
         GameStart.Click(Get);
+        Assert.Equal(5000, GameStart.Data.HbMoney);
         Assert.False(GameStart.Data.GoWorkModel.isWork);
         Assert.Equal("今日打工次数以用完！", panel.DownTime_text.text);
         GameStart.NoErrors();
@@ -252,10 +255,12 @@ public class RewardTests
             var bubble = FirstBubble;
             bubble.GetComponent<Button>().Click();
             Engine.Step();
-            Assert.InRange(int.Parse(Award.hbMoney_text.text), min, max);
+            int hb = int.Parse(Award.hbMoney_text.text);
+            Assert.InRange(hb, min, max);
             GameStart.Click(Get);
             Assert.Equal(direct, bubble == null);
             Engine.Wait(2);
+            Assert.Equal(hb, GameStart.Data.HbMoney);
             Assert.True(bubble == null);
             GameStart.NoErrors();
         }

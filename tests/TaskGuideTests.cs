@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -31,15 +30,6 @@ public class TaskGuideTests
         Assert.True(GameStart.Panel<SettlementPanel>().gameObject.activeInHierarchy);
         GameStart.Click("SettlementPanel(Clone)/three");
         Engine.Wait(3);
-    }
-
-    /// <summary>The game started again on the same data folder.</summary>
-    static void Restart()
-    {
-        Engine.Reset();
-        Host.Setup();
-        SceneManager.LoadScene(0);
-        Engine.Wait(8);
     }
 
     static void Resume()
@@ -74,7 +64,7 @@ public class TaskGuideTests
         Assert.Null(Item(107));
         Assert.Equal("", Badge(GameStart.Panel<MenuPanel>().taskNumTotip));
 
-        Restart();
+        GameStart.Restart();
         Assert.Null(Item(107));
         Assert.Equal("1/10", Item(TaskManager.TenTaskId).schedule_text.text);
         Assert.Equal("1/5", Item(1).schedule_text.text);
@@ -113,51 +103,71 @@ public class TaskGuideTests
     }
 
     [Fact]
-    public void GoingToSettingsFromCheatsPanelPays200OnReturn()
+    public void AtLevelSevenCheatsPanelSendsThePlayerToSettingsAndTheReturnPays200Once()
     {
-        GameStart.Run();
-        // IsOpenHB is off, so JudgeInstall is true and nothing opens the panel; opened here as GoMain does (only when JudgeInstall is false).
-        Assert.True(GameManager.Ins.JudgeInstall());
-        Assert.False(GameStart.Panel<HomeMainPlane>().mijiBut.gameObject.activeSelf);
-        UnityDoDesSingle<UIManager>.Get.OpenUI<CheatsPanel>(new CheatsPanelData { IHave = false });
-        GameStart.Click("CheatsPanel(Clone)/goSetting");
-        Assert.True(GameStart.Data.GameDataModel.IsGoSetting);
-        Assert.Contains("open the app's settings page", GameStart.Log);
+        try
+        {
+            GameStart.Run();
+            var home = GameStart.Panel<HomeMainPlane>();
+            var award = GameStart.Panel<AwardPanel>();
+            GameStart.Data.GameDataModel.LevelGrade = 6;
+            PlayTests.PlayLevel(100, 100);
+            GameStart.Click("SettlementPanel(Clone)/next");
+            Assert.True(home.mijiBut.gameObject.activeSelf);
+            Assert.True(GameStart.Panel<CheatsPanel>().gameObject.activeInHierarchy);
+            int hb = GameStart.Data.HbMoney;
+            GameStart.Click("CheatsPanel(Clone)/goSetting");
+            Assert.Contains("permission withdrawn", GameStart.Log);
 
-        Resume();
-        var award = GameStart.Panel<AwardPanel>();
-        Assert.True(award.gameObject.activeInHierarchy);
-        Assert.Equal("200", award.hbMoney_text.text);
-        GameStart.Click("AwardPanel(Clone)/get");
-        Assert.False(award.gameObject.activeInHierarchy);
-        Assert.True(JsonTool.Read<GamePlayerDataModel>().IsGetSettingAward);
-        GameStart.NoErrors();
+            Resume();
+            Assert.True(award.gameObject.activeInHierarchy);
+            Assert.Equal("200", award.hbMoney_text.text);
+            GameStart.Click("AwardPanel(Clone)/get");
+            Assert.Equal(hb + 200, GameStart.Data.HbMoney);
+            Assert.False(home.mijiBut.gameObject.activeSelf);
+
+            // The player grants the permission again outside the game, then goes through the miji button once more.
+            Android.Device.PermissionsGranted = true;
+            Resume();
+            GameStart.Click("HomeMainPlane/mijiBut");
+            GameStart.Click("CheatsPanel(Clone)/goSetting");
+            Resume();
+            Assert.False(award.gameObject.activeInHierarchy);
+            Assert.Contains("已领取过奖励！", GameStart.Log);
+            Assert.Equal(hb + 200, GameStart.Data.HbMoney);
+            GameStart.NoErrors();
+        }
+        finally
+        {
+            Android.Device.PermissionsGranted = true;
+        }
     }
 
     [Fact]
-    public void SettingsRewardIsPaidOnceAndOnlyAfterGoingToSettings()
+    public void SettingsRewardNeedsTheTripToSettingsAndThePermissionChangedThere()
     {
         GameStart.Run();
         var award = GameStart.Panel<AwardPanel>();
-        Resume();
-        Assert.False(award.gameObject.activeInHierarchy);
-
-        GameStart.Data.GameDataModel.IsGoSetting = true;
-        Resume();
-        Assert.True(award.gameObject.activeInHierarchy);
-        GameStart.Click("AwardPanel(Clone)/close");
-        Assert.False(GameStart.Data.GameDataModel.IsGoSetting);
-        Assert.False(GameStart.Data.GameDataModel.IsGetSettingAward);
-
-        GameStart.Data.GameDataModel.IsGoSetting = true;
-        Resume();
-        GameStart.Click("AwardPanel(Clone)/get");
-        Assert.True(GameStart.Data.GameDataModel.IsGetSettingAward);
-
         GameStart.Data.GameDataModel.IsGoSetting = true;
         Resume();
         Assert.False(award.gameObject.activeInHierarchy);
         Assert.False(GameStart.Data.GameDataModel.IsGoSetting);
+
+        try
+        {
+            Android.Device.PermissionsGranted = false;
+            Resume();
+            Assert.False(award.gameObject.activeInHierarchy);
+
+            GameStart.Data.GameDataModel.IsGoSetting = true;
+            Resume();
+            GameStart.Click("AwardPanel(Clone)/close");
+            Assert.False(GameStart.Data.GameDataModel.IsGetSettingAward);
+        }
+        finally
+        {
+            Android.Device.PermissionsGranted = true;
+        }
         GameStart.NoErrors();
     }
 
@@ -210,6 +220,13 @@ public class TaskGuideTests
         Engine.Wait(2);
         Assert.Equal(gold + 60 + 160, GameStart.Data.Gold);
         Assert.Equal("", Badge(GameStart.Panel<TaskPanel>().evertTotip));
+
+        var ten = Item(TaskManager.TenTaskId).Task;
+        Tasks.RefreshTask(new TaskArgs { sign = "play", amount = 10 });
+        Tap(Item(TaskManager.TenTaskId).get);
+        Engine.Wait(2);
+        Assert.True(ten.hbMoney > 0);
+        Assert.Equal(ten.hbMoney, GameStart.Data.HbMoney);
         GameStart.NoErrors();
     }
 

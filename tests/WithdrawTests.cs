@@ -194,40 +194,52 @@ public class WithdrawTests
     }
 
     [Fact]
-    public void RedEnvelopeTopsANewUserUpAndLeadsToWithdraw()
+    public void EveryFifthWinOpensARedEnvelopeThatTopsANewUserUpThenPaysOnceAfterAnAd()
     {
         GameStart.Run();
-        UIManager.Get.OpenUI<OpenHbPanel>();
+        Model.LevelGrade = 5;
+        PlayTests.PlayLevel(100, 100);
+        Assert.Equal("通过本关可领取红包", GameStart.Panel<SettlementPanel>().tootipt_text.text);
+        GameStart.Click("SettlementPanel(Clone)/next");
         var hb = GameStart.Panel<OpenHbPanel>();
+        Assert.True(hb.gameObject.activeInHierarchy);
         Assert.True(hb.shou.activeSelf);
+        int before = GameStart.Data.HbMoney;
         GameStart.Click(Hb + "open");
         Assert.Equal(3500, GameStart.Data.HbMoney);
-        Assert.Equal("3500", hb.getnum.text);
+        Assert.Equal((3500 - before).ToString(), hb.getnum.text);
         Assert.Equal("累计红包：0.35", hb.sumnum.text);
         GameStart.Click(Hb + "tixian");
         Assert.False(hb.gameObject.activeSelf);
         Assert.True(GameStart.Panel<WithdrawPanel>().shou.activeSelf);
+        GameStart.Click(W + "back");
+
+        Model.LevelGrade = 10;
+        PlayTests.PlayLevel(100, 100);
+        GameStart.Click("SettlementPanel(Clone)/next");
+        Assert.True(hb.gameObject.activeInHierarchy);
+        before = GameStart.Data.HbMoney;
+        GameStart.Click(Hb + "open");
+        Engine.Wait(3);
+        Assert.InRange(GameStart.Data.HbMoney - before, 100, 120);
+        Assert.Equal((GameStart.Data.HbMoney - before).ToString(), hb.getnum.text);
+        Assert.True(hb.next.gameObject.activeSelf);
         GameStart.NoErrors();
     }
 
-    [Theory]
-    [InlineData(1, false, 4000, 150, 170)]
-    [InlineData(8, false, 0, 100, 120)]
-    public void RedEnvelopeOpenPaysNewUsersAtOnceAndOthersAfterAnAd(int level, bool oldUser, int before, int min, int max)
+    [Fact]
+    public void RedEnvelopeOpenedAgainPaysANewUserWhoHasReached3500OnceATap()
     {
         GameStart.Run();
-        Model.LevelGrade = level;
-        Model.IsOldUser = oldUser;
-        GameStart.Data.HbMoney = before;
+        GameStart.Data.HbMoney = 4000;
+        UIManager.Get.OpenUI<OpenHbPanel>();
+        UIManager.Get.HideUI<OpenHbPanel>();
         UIManager.Get.OpenUI<OpenHbPanel>();
         var hb = GameStart.Panel<OpenHbPanel>();
-        Assert.Equal(level < 7 && !oldUser, hb.shou.activeSelf);
         GameStart.Click(Hb + "open");
-        Engine.Wait(3);
-        Assert.InRange(GameStart.Data.HbMoney - before, min, max);
-        Assert.Equal((GameStart.Data.HbMoney - before).ToString(), hb.getnum.text);
+        Assert.InRange(GameStart.Data.HbMoney - 4000, 150, 170);
+        Assert.Equal((GameStart.Data.HbMoney - 4000).ToString(), hb.getnum.text);
         Assert.True(hb.chaiHb.activeSelf);
-        Assert.Equal(level >= 7 || oldUser, hb.next.gameObject.activeSelf);
         GameStart.NoErrors();
     }
 }
