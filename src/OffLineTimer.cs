@@ -95,7 +95,7 @@ public class OffLineTimer : UnityDoDesSingle<OffLineTimer>
     }
 
     /// <summary>
-    /// 切到后台、退出时记下下线时间（这时网络请求来不及完成，取设备时钟）
+    /// 切到后台、退出时按设备时钟记下下线时间
     /// </summary>
     void OnApplicationPause(bool pause)
     {
