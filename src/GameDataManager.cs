@@ -253,7 +253,8 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
             GameDataModel.DayBuyHBMoney += glod;
             if (GameDataModel.DayBuyHBMoney > MaxHbMoney)
             {
-                HbMoney += GameDataModel.DayBuyHBMoney - MaxHbMoney;
+                HbMoney += glod - (GameDataModel.DayBuyHBMoney - MaxHbMoney);
+                GameDataModel.DayBuyHBMoney = MaxHbMoney;
             }
             else
             {

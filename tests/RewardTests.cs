@@ -56,6 +56,26 @@ public class RewardTests
     }
 
     [Theory]
+    [InlineData(0, 1050, 50)]
+    [InlineData(9990, 1010, 10000)]
+    [InlineData(10000, 1000, 10000)]
+    public void ADaysRedEnvelopesStopAtTheCapAndAClaimCrossingItPaysWhatIsLeft(int dayTotal, int balance, int dayTotalAfter)
+    {
+        GameStart.Run();
+        GameStart.Data.HbMoney = 1000;
+        GameStart.Data.GameDataModel.DayBuyHBMoney = dayTotal;
+        GameStart.Click(Home + "signBut");
+        Engine.Step();
+        GameStart.Click(Claim);
+        GameStart.Click(Get);
+        Engine.Wait(2);
+        Assert.Equal(balance.ToString(), GameStart.Panel<HomeMainPlane>().hbMoney_text.text);
+        Assert.Equal(dayTotalAfter, GameStart.Data.GameDataModel.DayBuyHBMoney);
+        Assert.Equal(dayTotal == 10000, GameStart.Log.Contains("提示：今日可获得的红包已到上限！"));
+        GameStart.NoErrors();
+    }
+
+    [Theory]
     [InlineData("2026-12-14 00:00:01", "2026-12-13 23:59:59", true)]
     [InlineData("2026-12-14 23:59:59", "2026-12-14 00:00:00", false)]
     public void ANewWebDayUnlocksCheckInAndResetsOnlineTiers(string now, string last, bool newDay)
