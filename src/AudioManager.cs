@@ -8,15 +8,14 @@ public class AudioManager : UnityDoDesSingle<AudioManager>
 
     public void PlayBg(string bgname)
     {
-        // The clip is loaded only on the first call. Later calls with a different name replay that
-        // first clip.
+        // The source is made on the first call; every call plays the clip it names.
         if (BgAudio == null)
         {
             BgAudio = gameObject.AddComponent<AudioSource>();
-            BgAudio.clip = Resources.Load<AudioClip>("Audio/" + bgname);
             BgAudio.loop = true;
             BgAudio.playOnAwake = true;
         }
+        BgAudio.clip = Resources.Load<AudioClip>("Audio/" + bgname);
         BgAudio.Play();
     }
     public void PauseBg() { if (BgAudio != null) { BgAudio.Pause(); } }

@@ -47,7 +47,7 @@ public class DownLoadTool : UnityDoDesSingle<DownLoadTool>
     /// </summary>
     IEnumerator DownLoadFileByUnityWebRequest(string url, string _suffix = "", Action<string> callback = null, Action<float> proAction = null)
     {
-        WWW uwr = new WWW(url);
+        using WWW uwr = new WWW(url);
         while (!uwr.isDone)
         {
             proAction?.Invoke(uwr.progress);
@@ -55,6 +55,10 @@ public class DownLoadTool : UnityDoDesSingle<DownLoadTool>
         }
 
         yield return uwr;
+        if (!string.IsNullOrEmpty(uwr.error))
+        {
+            yield break;
+        }
         Debug.Log(uwr.bytes.Length);
         // Only URLs starting with "http" are written to disk. The callback still receives the
         // computed path either way.

@@ -317,9 +317,9 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Asks the Java helper through the current activity whether the app lacks the permission; true
-    /// hides the miji button and lets MijiFun grant the settings reward. Returns true without
-    /// calling Android when IsOpenHB is false.
+    /// Asks the Java helper through the current activity whether the app lacks the permission, and
+    /// returns true when it holds it; true hides the miji button and lets MijiFun grant the settings
+    /// reward. Returns true without calling Android when IsOpenHB is false.
     /// </summary>
     public bool JudgeInstall()
     {
@@ -327,13 +327,13 @@ public class GameManager : MonoBehaviour
         {
             return true;
         }
-        AndroidJavaClass installTool = new AndroidJavaClass("com.solrezo.install.Tool");
+        using AndroidJavaClass installTool = new AndroidJavaClass("com.solrezo.install.Tool");
         //提示权限
-        return installTool.CallStatic<bool>("lacksPermission", YlbAdManager.GetActivity());
+        return !installTool.CallStatic<bool>("lacksPermission", YlbAdManager.GetActivity());
     }
     public void OpenInstallMenu()
     {
-        AndroidJavaClass installTool = new AndroidJavaClass("com.solrezo.install.Tool");
+        using AndroidJavaClass installTool = new AndroidJavaClass("com.solrezo.install.Tool");
         //去权限设置页面
         installTool.CallStatic("goAppDetailSettingIntent", YlbAdManager.GetActivity());
     }

@@ -66,9 +66,9 @@ public class GamePlayerDataModel
     public void AddLevelGrade(int i = 1)
     {
 
-        // LevelGrade moves by i, while the current role's levelGrade moves by one whatever i is.
+        // LevelGrade and the current role's levelGrade both move by i.
         LevelGrade += i;
-        GetCurrRole().levelGrade ++;
+        GetCurrRole().levelGrade += i;
 
 
     }

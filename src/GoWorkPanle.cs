@@ -76,7 +76,7 @@ public class GoWorkPanle : BaseUI
                         // The device clock is the fallback whenever neither network lookup yields
                         // a time.
                         DateTime currtime = System.DateTime.Now;
-                        WWW www = new WWW("http://quan.suning.com/getSysTime.do");
+                        using WWW www = new WWW("http://quan.suning.com/getSysTime.do");
                         while (!www.isDone)
                         {
                             yield return 0;
@@ -86,7 +86,7 @@ public class GoWorkPanle : BaseUI
                         // OffLineTimer.GMT2Local.
                         if (www.text.Length > 200)
                         {
-                            WWW baiduwww = new WWW("https://www.baidu.com");
+                            using WWW baiduwww = new WWW("https://www.baidu.com");
                             yield return baiduwww;
                             if (baiduwww.isDone && string.IsNullOrEmpty(baiduwww.error))
                             {
@@ -243,6 +243,8 @@ public class GoWorkPanle : BaseUI
             // local clock.
             StartCoroutine(UnityDoDesSingle<OffLineTimer>.Get.GetCurrtime((DateTime d) =>
             {
+                // A second tap's callback finds the shift already started and spends nothing.
+                if (GoWorkModel.isWork) return;
                 var time = d.AddSeconds(WorkTime);
                 GoWorkModel.Accomplish = time.ToString();
                 GoWorkModel.isWork = true;
@@ -293,7 +295,7 @@ public class GoWorkPanle : BaseUI
     string TimeConversion(float num)
     {
         // Minutes:seconds with no hour part: 3600 shows "60:00", 125 shows "2:05".
-        str = string.Format("{0}:{1}", (int)num / 60, (num % 60).ToString("00"));
+        str = string.Format("{0}:{1}", (int)num / 60, ((int)num % 60).ToString("00"));
         return str;
     }
 

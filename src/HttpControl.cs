@@ -58,7 +58,7 @@ public class HttpControl
     public IEnumerator SendMsg(Action action = null)
     {
         Debug.Log("请求地址：" + url);
-        UnityWebRequest request = new UnityWebRequest(url, method == 1 ? "POST" : "GET");
+        using UnityWebRequest request = new UnityWebRequest(url, method == 1 ? "POST" : "GET");
         if (content != "" && content != null)
         {
             //创建转码
@@ -74,7 +74,7 @@ public class HttpControl
         //发送异步请求
         UnityWebRequestAsyncOperation ao = request.SendWebRequest();
         yield return ao;
-        if (ao.webRequest.isDone)
+        if (string.IsNullOrEmpty(ao.webRequest.error))
         {
             Debug.Log("\n请求地址：" + url + "\ns网络请求返回数据" + ao.webRequest.downloadHandler.text);
             try
@@ -103,12 +103,12 @@ public class HttpControl
 
         if (url == "")
             yield break;
-        UnityWebRequest request = new UnityWebRequest(url);
+        using UnityWebRequest request = new UnityWebRequest(url);
         DownloadHandlerTexture handlerTexture = new DownloadHandlerTexture();
         request.downloadHandler = handlerTexture;
         UnityWebRequestAsyncOperation ao = request.SendWebRequest();
         yield return ao;
-        if (ao.webRequest.isDone)
+        if (string.IsNullOrEmpty(ao.webRequest.error))
         {
             action?.Invoke(handlerTexture.texture);
         }

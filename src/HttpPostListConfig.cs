@@ -9,7 +9,7 @@ public class HttpPostListConfig
     /// <summary>
     /// 1，post需要的Url头
     /// </summary>
-    private const string UrlTop = "http://api.example:15003/";
+    private const string UrlTop = "https://api.example:15003/";
     /// <summary>
     /// Post:获取毫秒级时间戳
     /// </summary>
@@ -54,7 +54,7 @@ public class HttpPostListConfig
     /// <summary>
     /// Post:获取头像
     /// </summary>
-    public static HttpControl WXIcon = new HttpControl(UnityDoDesSingle<GameDataManager>.Get.GameDataModel.WxIconUrl);
+    public static HttpControl WXIcon => new HttpControl(UnityDoDesSingle<GameDataManager>.Get.GameDataModel.WxIconUrl);
 
     /// <summary>
     /// Post:设置微信红包的值

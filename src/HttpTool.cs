@@ -186,7 +186,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 UnityDoDesSingle<GameDataManager>.Get.HbMoney = int.Parse(jsonData["data"]["game_data"]["Diamond"].ToString());
                 UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser = (int.Parse(jsonData["data"]["game_data"]["HasWithdrawal"].ToString()) == 1 ? 1 : 0) == 1;
 
-                if (!string.IsNullOrEmpty(jsonData["data"]["game_data"]["Level"].ToString()))
+                if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser || !string.IsNullOrEmpty(jsonData["data"]["game_data"]["Level"].ToString()))
                 {
                     UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser = true;
                     UnityEngine.Debug.Log("不是空");

@@ -27,7 +27,7 @@ public class MusicshootlevelDataAuto :  IReader
                     id = int.Parse(value);
                     break;
                 case "exp":
-                    exp=float.Parse(value);
+                    exp=float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
             }
         }

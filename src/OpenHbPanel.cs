@@ -38,7 +38,7 @@ public class OpenHbPanel : BaseUI
         next.gameObject.SetActive(false);
         chaiHb.gameObject.SetActive(false);
         shou2.SetActive(false);
-        if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade >= 7 || UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser)
+        if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade > 7 || UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser)
         {
             shou.SetActive(false);
             tixian.GetComponent<Image>().sprite = sprite;

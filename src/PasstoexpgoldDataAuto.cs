@@ -56,13 +56,13 @@ public class PasstoexpgoldDataAuto :  IReader
                     id = int.Parse(value);
                     break;
                 case "easystarexp":
-                    easystarexp=float.Parse(value);
+                    easystarexp=float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "normalstarexp":
-                    normalstarexp=float.Parse(value);
+                    normalstarexp=float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "hardstarexp":
-                    hardstarexp=float.Parse(value);
+                    hardstarexp=float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "easystargold":
                     easystargold=int.Parse(value);

@@ -318,7 +318,7 @@ public class PlayController : MonoBehaviour
             #region 经验条变化
             fakeSlider.DOValue(0, 3).OnComplete(() =>
             {
-                if (!GameManager.Ins.isAdvance)
+                if (roleUpgradeType != RoleUpgradeType.Advance)
                 {
                     InitLevelSlider();
                 }

@@ -35,10 +35,15 @@ public class RecordPanel : BaseUI
                 else
                 {
                     GameObject go = queryList[i];
+                    go.SetActive(true);
                     go.transform.Find("jine").GetComponent<Text>().text =(l[i].fee * 0.01).ToString();
                     go.transform.Find("driqi").GetComponent<Text>().text = "到账日期：" + l[i].time_fmt;
                     go.transform.Find("sriqi").GetComponent<Text>().text = "申请日期：" + l[i].time_fmt;
                 }
+            }
+            for (int i = l.Count; i < queryList.Count; i++)
+            {
+                queryList[i].SetActive(false);
             }
         });
     }

@@ -31,8 +31,6 @@ public class SingInbutScript : MonoBehaviour
     private void SinginButton()
     {
 
-        // The claim time is stored on click, before the award panel's GetAction runs.
-        SingManagerScript.LastSingInTime = WEBTimeManagerScript.CurrentTime;
         Debug.Log("领取");
         Debug.Log(singinNumber + "-=------------" + GameManager.SingInAward[singinNumber]);
 
@@ -47,7 +45,8 @@ public class SingInbutScript : MonoBehaviour
             GetAction = () => {
                 // The day count advances only when the award panel reports the reward as taken.
                 // The stored count before this increment is the zero-based reward index, so 0
-                // gives day 1's reward.
+                // gives day 1's reward. The claim time is stored only when the reward is taken.
+                SingManagerScript.LastSingInTime = WEBTimeManagerScript.CurrentTime;
                 SingManagerScript.SingInNumber++;
                 transform.Find("Image").gameObject.SetActive(true);
                 getSinginAward.enabled = false;

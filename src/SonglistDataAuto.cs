@@ -181,13 +181,13 @@ public class SonglistDataAuto :  IReader
                     keep3=value;
                     break;
                 case "speed1":
-                    speed1=float.Parse(value);
+                    speed1=float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "speed2":
-                    speed2=float.Parse(value);
+                    speed2=float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "speed3":
-                    speed3=float.Parse(value);
+                    speed3=float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
             }
         }

@@ -141,7 +141,7 @@ public class WEBTimeManagerScript : MonoBehaviour
     /// <returns></returns>
     private IEnumerator IServerTime(string url)
     {
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
         if (www.isDone)
         {
@@ -216,9 +216,9 @@ public class WEBTimeManagerScript : MonoBehaviour
     /// <param name="_value"></param>
     public void RecordTime(string _value)
     {
-        // Stored with DateTime.ToString() in the current culture. GetTimeSqite must be able to
-        // split this string into integers on spaces, slashes and colons.
-        CurrentTime = GMT2Local(_value).ToString();
+        // Stored as "yyyy/MM/dd HH:mm:ss" whatever the device culture, so GetTimeSqite can split
+        // this string into integers on spaces, slashes and colons.
+        CurrentTime = GMT2Local(_value).ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         // count makes the session start time be taken only once per component lifetime.
         if (count == 0)
         {
@@ -254,6 +254,7 @@ public class WEBTimeManagerScript : MonoBehaviour
         {
             CurrentOnLineTime = 0;
             LastUpLineTimerOnLine = 0;
+            startTimer_BeiJing = CurrentTime;
             OnLineTimeManagerScript.OnLineGetAwardCount = 0;
             LastOnLineTime = CurrentTime;
         }

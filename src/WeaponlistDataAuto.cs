@@ -81,10 +81,10 @@ public class WeaponlistDataAuto :  IReader
                     gold=int.Parse(value);
                     break;
                 case "goldatt":
-                    goldatt=float.Parse(value);
+                    goldatt=float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "expatt":
-                    expatt=float.Parse(value);
+                    expatt=float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "lifeatt":
                     lifeatt=int.Parse(value);

@@ -341,7 +341,7 @@ public class WithdrawPanel : BaseUI
     /// </summary>
     void Withdraw(bool isone = false)
     {
-        if (GameDataManager.Get.HbMoney >= wayConfig.canWithdrawWayMoney * 100)
+        if (wayConfig != null && GameDataManager.Get.HbMoney >= wayConfig.canWithdrawWayMoney * 100)
         {
             if (wayConfig != null && !isWithdrawWay)
             {
@@ -358,9 +358,11 @@ public class WithdrawPanel : BaseUI
                         // to 0, so the next withdrawal needs new views. IsOldUser is also set,
                         // which ends the grade-6 exemption in IsCanWithdraw. Data is saved locally
                         // before the upload.
+                        // The tier paid is the one chosen when extract was pressed.
+                        WithdrawWayConfig payConfig = wayConfig;
                         HttpTool.Get.WXPay(wayConfig.canWithdrawWayMoney, () =>
                         {
-                            GameDataManager.Get.HbMoney -= wayConfig.canWithdrawWayMoney * 100;
+                            GameDataManager.Get.HbMoney -= payConfig.canWithdrawWayMoney * 100;
                             RefreshHBView();
                             GameDataManager.Get.GameDataModel.IsPay = true;
                             GameDataManager.Get.GameDataModel.AdSunNum = 0;
@@ -440,8 +442,9 @@ public class WithdrawPanel : BaseUI
                             Tooltip.ShowTooltip("当前系统繁忙");
                             return; 
                         }
+                        WithdrawWayConfig payConfig = wayConfig;
                         HttpTool.Get.WXPay(wayConfig.canWithdrawWayMoney,()=> {
-                            GameDataManager.Get.HbMoney -= wayConfig.canWithdrawWayMoney * 100;
+                            GameDataManager.Get.HbMoney -= payConfig.canWithdrawWayMoney * 100;
                             RefreshHBView();
                             HttpTool.Get.GetWxIsWithdrawal();
                             HttpTool.Get.GetGameData((data) =>
@@ -454,9 +457,9 @@ public class WithdrawPanel : BaseUI
                                 Tooltip.ShowTooltip("提现成功");
                                 // The payout is counted on the tier before the ticket text and
                                 // residue marks are redrawn from it.
-                                wayConfig.withdrawNum += 1;
+                                payConfig.withdrawNum += 1;
                            
-                            butTicket_text.text = wayConfig.GetTargetNeedTicket().ToString();
+                            butTicket_text.text = payConfig.GetTargetNeedTicket().ToString();
                             RefreshResidueView();
                         });
                     }

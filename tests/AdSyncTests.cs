@@ -126,6 +126,21 @@ public class AdSyncTests
         HttpTool.Get.GetGameData(s => level = JsonMapper.ToObject(s)["data"]["Level"].ToString());
         Engine.Wait(0.5f);
         Assert.Equal("1", level);
+        Assert.Contains("请求地址：https://api.example:15003/v2/game/data/get", GameStart.Log);
+
+        // With the server out of reach, no callback takes the failed request's empty body as its answer.
+        string server = GameStart.Server, body = null;
+        Environment.SetEnvironmentVariable("UNITY_WEB_BASE", "http://127.0.0.1:9");
+        try
+        {
+            HttpTool.Get.GetGameData(s => body = s);
+            Engine.Wait(0.5f);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_WEB_BASE", server);
+        }
+        Assert.Null(body);
 
         GameStart.Data.AddLevelGrade();
         GameStart.ServerCall("/__test/config", "{\"ttNum\":7}");
@@ -169,9 +184,18 @@ public class AdSyncTests
             var panel = GameStart.Panel<UpdatePanel>();
             Assert.True(panel.gameObject.activeInHierarchy);
             Assert.Equal("V104", panel.version.text);
+            var apk = Path.Combine(Application.persistentDataPath, "DownLoadApk", "jfmnq104.apk");
+
+            // The APK host no longer has the file: nothing is saved or installed, and the next tap tries again.
+            GameStart.ServerCall("/__test/config", "{\"jfmnqDownLoadUrl\":\"http://apk.example/moved.apk\"}");
             GameStart.Click("UpdatePanel(Clone)/jindu");
             Engine.Wait(0.5f);
-            var apk = Path.Combine(Application.persistentDataPath, "DownLoadApk", "jfmnq104.apk");
+            Assert.False(File.Exists(apk));
+            Assert.Equal("更新中", panel.Text.text);
+            GameStart.ServerCall("/__test/config", "{\"jfmnqDownLoadUrl\":\"http://apk.example/jfmnq.apk\"}");
+
+            GameStart.Click("UpdatePanel(Clone)/jindu");
+            Engine.Wait(0.5f);
             Assert.True(File.Exists(apk));
             Assert.Equal("更新完成", panel.Text.text);
             Assert.Contains("Android: install APK " + apk, GameStart.Log);
@@ -181,7 +205,7 @@ public class AdSyncTests
         }
         finally
         {
-            GameStart.ServerCall("/__test/config", "{\"jfmnqDownLoadVersion\":103}");
+            GameStart.ServerCall("/__test/config", "{\"jfmnqDownLoadVersion\":103,\"jfmnqDownLoadUrl\":\"http://apk.example/jfmnq.apk\"}");
         }
     }
 

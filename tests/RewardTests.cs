@@ -17,7 +17,11 @@ public class RewardTests
     static AwardPanel Award => GameStart.Panel<AwardPanel>();
     static BubbleManager Bubbles => GameObject.Find("BubbleManager").GetComponent<BubbleManager>();
     static Bubble FirstBubble => GameObject.Find("UIRoot").GetComponentInChildren<Bubble>();
-    static string Local(string invariant) => DateTime.Parse(invariant, CultureInfo.InvariantCulture).ToString();
+    /// <summary>A time as the game stores the web time.</summary>
+    static string Stored(DateTime time) => time.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+    static string Local(string invariant) => Stored(DateTime.Parse(invariant, CultureInfo.InvariantCulture));
+    /// <summary>The server's Date header for that local time.</summary>
+    static string Header(string invariant) => DateTime.Parse(invariant, CultureInfo.InvariantCulture).ToUniversalTime().ToString("r");
 
     [Fact]
     public void CheckInClaimsDayOneThroughAnAdAndLocksTheButtonForTheDay()
@@ -44,12 +48,21 @@ public class RewardTests
     {
         GameStart.Run();
         SingManagerScript.SingInNumber = 1;
-        SingManagerScript.LastSingInTime = DateTime.Parse(WEBTimeManagerScript.CurrentTime).AddDays(-1).ToString();
+        SingManagerScript.LastSingInTime = Stored(DateTime.Parse(WEBTimeManagerScript.CurrentTime, CultureInfo.InvariantCulture).AddDays(-1));
         GameStart.Click(Home + "signBut");
         Engine.Step();
         Assert.True(GameObject.Find(Claim).GetComponent<Button>().enabled);
         var day2 = GameObject.Find("SinginCanvas(Clone)/SinginBGImage/SingInList").GetComponentsInChildren<SIngIDSetScript>().Single(d => d.ID == 2);
         Assert.Equal(day2.greenBG, day2.GetComponent<Image>().sprite);
+        GameStart.Click(Claim);
+        Assert.Equal("50", Award.hbMoney_text.text);
+
+        // Closed without taking the reward: the next start still offers day 2.
+        GameStart.Click("AwardPanel(Clone)/close");
+        GameStart.Restart();
+        GameStart.Click(Home + "signBut");
+        Engine.Step();
+        Assert.True(GameObject.Find(Claim).GetComponent<Button>().enabled);
         GameStart.Click(Claim);
         Assert.Equal("50", Award.hbMoney_text.text);
         GameStart.NoErrors();
@@ -77,7 +90,7 @@ public class RewardTests
 
     [Theory]
     [InlineData("2026-12-14 00:00:01", "2026-12-13 23:59:59", true)]
-    [InlineData("2026-12-14 23:59:59", "2026-12-14 00:00:00", false)]
+    [InlineData("2026-12-14 23:59:59", "2026-12-14 23:50:00", false)]
     public void ANewWebDayUnlocksCheckInAndResetsOnlineTiers(string now, string last, bool newDay)
     {
         GameStart.Run(0);
@@ -87,9 +100,12 @@ public class RewardTests
         WEBTimeManagerScript.LastOnLineTime = Local(last);
         WEBTimeManagerScript.CurrentOnLineTime = 900;
         OnLineTimeManagerScript.OnLineGetAwardCount = 3;
-        new GameObject("time").AddComponent<OnLineTimeManagerScript>().IsTwoDay();
+        // A session that began at `last` gets the web time `now`: a new day counts its online seconds from now.
+        var time = new GameObject("time").AddComponent<OnLineTimeManagerScript>();
+        time.RecordTime(Header(last));
+        time.RecordTime(Header(now));
         Assert.Equal(newDay ? 0 : 3, OnLineTimeManagerScript.OnLineGetAwardCount);
-        Assert.Equal(newDay ? 0 : 900, WEBTimeManagerScript.CurrentOnLineTime);
+        Assert.Equal(newDay ? 0 : 900 + 599, WEBTimeManagerScript.CurrentOnLineTime);
         Assert.Equal(Local(newDay ? now : last), WEBTimeManagerScript.LastOnLineTime);
     }
 
@@ -160,9 +176,19 @@ public class RewardTests
     [Fact]
     public void OnlineTierReachedIsClaimedThroughAnAd()
     {
-        GameStart.Run(2);
-        WEBTimeManagerScript.CurrentOnLineTime = 130;
-        Engine.Wait(6);
+        // The seconds count on a device culture that writes times with AM/PM.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        try
+        {
+            GameStart.Run(2);
+            WEBTimeManagerScript.CurrentOnLineTime = 130;
+            Engine.Wait(6);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.InRange(WEBTimeManagerScript.CurrentOnLineTime, 130, 200);
         GameStart.Click(Home + "signBut");
         Engine.Step();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -67,8 +68,20 @@ public class SystemTests
     public void StaticTablesLoadTheFourCsvFilesIntoTheirDictionaries()
     {
         GameStart.Run();
-        LoadTables();
+        // A device culture that writes decimals with a comma still reads the tables' dotted decimals.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            LoadTables();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         var d = StaticData.Ins;
+        Assert.Equal(1.2f, d.SonglistData[1].speed2);
+        Assert.Equal(1.2f, d.WeaponlistDate[2].goldatt);
         Assert.Equal(new[] { 1, 2 }, d.SonglistData.Keys);
         Assert.Equal(new[] { 1, 2, 3, 4 }, d.WeaponlistDate.Keys);
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, d.MusicshootlevelData.Keys);

@@ -117,7 +117,7 @@ public class TaskGuideTests
             Assert.True(GameStart.Panel<CheatsPanel>().gameObject.activeInHierarchy);
             int hb = GameStart.Data.HbMoney;
             GameStart.Click("CheatsPanel(Clone)/goSetting");
-            Assert.Contains("permission withdrawn", GameStart.Log);
+            Assert.Contains("permission granted", GameStart.Log);
 
             Resume();
             Assert.True(award.gameObject.activeInHierarchy);
@@ -126,8 +126,8 @@ public class TaskGuideTests
             Assert.Equal(hb + 200, GameStart.Data.HbMoney);
             Assert.False(home.mijiBut.gameObject.activeSelf);
 
-            // The player grants the permission again outside the game, then goes through the miji button once more.
-            Android.Device.PermissionsGranted = true;
+            // The player withdraws the permission outside the game, then goes through the miji button once more.
+            Android.Device.PermissionsGranted = false;
             Resume();
             GameStart.Click("HomeMainPlane/mijiBut");
             GameStart.Click("CheatsPanel(Clone)/goSetting");
@@ -139,7 +139,7 @@ public class TaskGuideTests
         }
         finally
         {
-            Android.Device.PermissionsGranted = true;
+            Android.Device.PermissionsGranted = false;
         }
     }
 
@@ -155,7 +155,7 @@ public class TaskGuideTests
 
         try
         {
-            Android.Device.PermissionsGranted = false;
+            Android.Device.PermissionsGranted = true;
             Resume();
             Assert.False(award.gameObject.activeInHierarchy);
 
@@ -166,7 +166,7 @@ public class TaskGuideTests
         }
         finally
         {
-            Android.Device.PermissionsGranted = true;
+            Android.Device.PermissionsGranted = false;
         }
         GameStart.NoErrors();
     }

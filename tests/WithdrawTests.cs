@@ -58,7 +58,10 @@ public class WithdrawTests
         try
         {
             Paid(true);
-            Extract();
+            // Another tier tapped while the payment is under way changes neither what is paid nor what is deducted.
+            panel.extract.Click();
+            GameStart.Click(W + "tiers/Toggle1");
+            Engine.Wait(0.5f);
             Assert.Equal("提现成功", Tip());
             Assert.Equal(3500, GameStart.Data.HbMoney);
             Assert.Equal("0.35", panel.Hb_text.text);
@@ -66,6 +69,7 @@ public class WithdrawTests
             Assert.Equal(1, Model.DayWithdrawNum);
             Assert.Equal(0, Model.AdSunNum);
             Assert.True(Model.IsOldUser);
+            GameStart.Click(W + "tiers/Toggle0");
             Extract();
             Assert.Equal("每日可提现1次，请明日再试！", Tip());
         }

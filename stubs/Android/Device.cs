@@ -8,6 +8,6 @@ namespace Android
         public static int InstalledPackages = 60;
         public static string Channel = "official";
         public static string DeviceId = Guid.NewGuid().ToString("N").Substring(0, 16);
-        public static bool PermissionsGranted = true;
+        public static bool PermissionsGranted = false;
     }
 }

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         static Dictionary<string, Type> classes;
         internal Type type;
@@ -133,6 +133,7 @@ namespace UnityEngine
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Result<ReturnType>(CallMethod(true, methodName, args)); }
         public void Set<FieldType>(string fieldName, FieldType val) { SetValue(fieldName, val, false); }
         public FieldType GetStatic<FieldType>(string fieldName) { return GetValue<FieldType>(fieldName, true); }
+        public void Dispose() { obj = null; }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

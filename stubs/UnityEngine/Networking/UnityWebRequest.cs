@@ -7,12 +7,13 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public string url, method;
         public UploadHandler uploadHandler;
         public DownloadHandler downloadHandler;
         public bool isDone { get; private set; }
+        public string error { get; private set; }
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 
         public UnityWebRequest(string url, string method = "GET") { this.url = url; this.method = method; }
@@ -23,9 +24,13 @@ namespace UnityEngine.Networking
         {
             var r = Web.Send(url, method, headers, uploadHandler?.data);
             downloadHandler?.Receive(r.Body);
+            error = r.Error;
             isDone = true;
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
+
+        // Nothing native is held here: the response is already read into the handlers.
+        public void Dispose() { }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation

@@ -1,10 +1,11 @@
 // Stands in for UnityEngine.WWW: a request made when created (see Web.Send); header keys upper case as Unity gives them.
+using System;
 using System.Collections.Generic;
 using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly byte[] body;
 
@@ -23,5 +24,8 @@ namespace UnityEngine
         public bool isDone => true;
         public float progress => 1f;
         public override bool keepWaiting => !isDone;
+
+        // Nothing native is held here: the response is already read.
+        public void Dispose() { }
     }
 }
