@@ -45,7 +45,8 @@ public class SingInbutScript : MonoBehaviour
             GetAction = () => {
                 // The day count advances only when the award panel reports the reward as taken.
                 // The stored count before this increment is the zero-based reward index, so 0
-                // gives day 1's reward. The claim time is stored only when the reward is taken.
+                // gives day 1's reward.
+                // The claim time is stored only here, so a panel closed untaken leaves the day open.
                 SingManagerScript.LastSingInTime = WEBTimeManagerScript.CurrentTime;
                 SingManagerScript.SingInNumber++;
                 transform.Find("Image").gameObject.SetActive(true);

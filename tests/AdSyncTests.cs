@@ -192,6 +192,7 @@ public class AdSyncTests
             Engine.Wait(0.5f);
             Assert.False(File.Exists(apk));
             Assert.Equal("更新中", panel.Text.text);
+            Assert.DoesNotContain("Android: install APK", GameStart.Log);
             GameStart.ServerCall("/__test/config", "{\"jfmnqDownLoadUrl\":\"http://apk.example/jfmnq.apk\"}");
 
             GameStart.Click("UpdatePanel(Clone)/jindu");
