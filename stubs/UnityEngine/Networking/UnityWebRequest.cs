@@ -29,8 +29,8 @@ namespace UnityEngine.Networking
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
 
-        // Nothing native is held here: the response is already read into the handlers.
-        public void Dispose() { }
+        /// <summary>Lets go of the handlers and the response they hold.</summary>
+        public void Dispose() { uploadHandler = null; downloadHandler = null; }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        readonly byte[] body;
+        byte[] body;
 
         public WWW(string url)
         {
@@ -25,7 +25,7 @@ namespace UnityEngine
         public float progress => 1f;
         public override bool keepWaiting => !isDone;
 
-        // Nothing native is held here: the response is already read.
-        public void Dispose() { }
+        /// <summary>Lets go of the response body.</summary>
+        public void Dispose() { body = null; }
     }
 }
