@@ -144,7 +144,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     {
         Debug.Log("今天已经获得提现券" + GameDataModel.DayGetWithdrawTicket);
         // True once 300 or more tickets have been counted today.
-        return GameDataModel.DayGetWithdrawTicket < 300 ? false : true;
+        return GameDataModel.DayGetWithdrawTicket < GameManager.EverydayTicketMaxNum ? false : true;
     }
 
 

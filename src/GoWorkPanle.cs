@@ -274,7 +274,7 @@ public class GoWorkPanle : BaseUI
                 // The payout is a fixed 5000 red-envelope amount.
                 UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData()
                 {
-                    hbMoney = 5000,
+                    hbMoney = GameManager.GoWordAward,
                     getEnmu = GetEnmu.Direct,
                     GetAction = () =>
                     {

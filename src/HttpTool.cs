@@ -315,7 +315,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                     if (text10 != null)
                     {
                         UnityDoDesSingle<GameDataManager>.Get.DownLoadVersion = text10.ToString();
-                        if (int.Parse(text10) > 103)
+                        if (int.Parse(text10) > GameManager.DownLoadVersion)
                         {
                             UnityDoDesSingle<GameDataManager>.Get.DownLoadApkUrl = jsonData["jfmnqDownLoadUrl"].ToString();
                             UnityDoDesSingle<UIManager>.Get.OpenUI<UpdatePanel>(null, UILevel.Default);

@@ -54,14 +54,14 @@ public class OpenHbPanel : BaseUI
             if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade <= 7 && !UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser)
             {
                 hbnum = GameManager.HBMoneyAward;
-                if (UnityDoDesSingle<GameDataManager>.Get.HbMoney >=3500)
+                if (UnityDoDesSingle<GameDataManager>.Get.HbMoney >=GameManager.OneHBAward)
                 {
                     UnityDoDesSingle<GameDataManager>.Get.HbMoney += hbnum;
                 }
                 else
                 {
-                    hbnum = 3500-UnityDoDesSingle<GameDataManager>.Get.HbMoney;
-                    UnityDoDesSingle<GameDataManager>.Get.HbMoney = 3500;
+                    hbnum = GameManager.OneHBAward-UnityDoDesSingle<GameDataManager>.Get.HbMoney;
+                    UnityDoDesSingle<GameDataManager>.Get.HbMoney = GameManager.OneHBAward;
                 }
                 chaiHb.SetActive(true);
                 shou2.SetActive(true);

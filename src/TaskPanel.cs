@@ -50,7 +50,7 @@ public class TaskPanel : BaseUI
         GameObject go;
         if (isevery)
         {
-            if (task.id == 1000)
+            if (task.id == TaskManager.TenTaskId)
             {
                 go = GameObject.Instantiate(tentaskGo, everyParent);
             }

@@ -15,7 +15,7 @@ public class WithdrawPanel : BaseUI
     /// <summary>
     /// True once a withdrawal has been counted today; Withdraw refuses while it holds.
     /// </summary>
-    private bool isWithdrawWay { get => GameDataManager.Get.GameDataModel.DayWithdrawNum >= 1; }
+    private bool isWithdrawWay { get => GameDataManager.Get.GameDataModel.DayWithdrawNum >= GameManager.EverydayWithdrawMaxNum; }
     private WithdrawWayConfig wayConfig;
     Toggle[] toggles;
     public GameObject shou;
@@ -430,7 +430,7 @@ public class WithdrawPanel : BaseUI
         {
             int needT = wayConfig.GetTargetNeedTicket();
 
-            if (GameDataManager.Get.GameDataModel.DayWithdrawNum < 1)
+            if (GameDataManager.Get.GameDataModel.DayWithdrawNum < GameManager.EverydayWithdrawMaxNum)
             {
                 if (wayConfig.IsCanWithdraw())
                 {
