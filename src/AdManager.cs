@@ -155,26 +155,23 @@ public class AdManager : UnityDoDesSingle<AdManager>
     {
         // A larger index ranks earlier. currPriority is not changed, so the current slot may now
         // hold a different network.
-        string str= CurrAd.ToString();
         List<adrand> lt = new List<adrand>();
         lt.Add(new adrand { index= CsjIndex, name = 1 });
         lt.Add(new adrand{ index= YlbIndex, name = 2 });
         lt.Add(new adrand { index = YlhIndex, name = 3 });
         lt.Add(new adrand { index = KsIndex, name = 4 });
         lt.Add(new adrand { index = SigmobIndex, name = 5 });
-        List<adrand> newList = lt;
         //排序，越大越靠前
-        newList.Sort((adrand x, adrand y) =>
+        lt.Sort((adrand x, adrand y) =>
         {
             // Negating CompareTo sorts descending. List.Sort is not stable, so tied indexes end up
             // in an unspecified order.
             return -(x.index).CompareTo(y.index);
         });
-        int pindex = 0;
-        for(int i=0;i< newList.Count; i++)//越大越靠前
+        for(int i=0;i< lt.Count; i++)//越大越靠前
         {
-            Debug.Log(GetNumber(newList[i].name).ToString());
-            priority[i - pindex]=GetNumber(newList[i].name);
+            Debug.Log(GetNumber(lt[i].name).ToString());
+            priority[i]=GetNumber(lt[i].name);
         }
 
         for (int i = 0; i < priority.Length; i++)//越大越靠前

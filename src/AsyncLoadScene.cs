@@ -35,7 +35,7 @@ public class AsyncLoadScene : MonoBehaviour
             // Offline path: marks the data as same, sets IsPay and saves the model locally.
             UnityDoDesSingle<GameDataManager>.Get.IsSameData = true;
             UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsPay = true;
-            JsonTool.Save<GamePlayerDataModel>(UnityDoDesSingle<GameDataManager>.Get.GameDataModel, null);
+            JsonTool.Save(UnityDoDesSingle<GameDataManager>.Get.GameDataModel);
         }
         
         UnityDoDesSingle<GameDataManager>.Get.HuoQuWebData();

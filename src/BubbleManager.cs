@@ -32,7 +32,7 @@ public class BubbleManager : MonoBehaviour
                 img.sprite = sprites[0];
                 img.SetNativeSize();
 
-                var Canra = obj.AddComponent<CanvasRenderer>();
+                obj.AddComponent<CanvasRenderer>();
                 //设置父物体
                 obj.transform.SetParent(GameObject.Find("UIRoot").transform, false);
                 obj.transform.SetAsLastSibling();

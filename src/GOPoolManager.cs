@@ -25,8 +25,7 @@ public class GOPoolManager : UnityDoDesSingle<GOPoolManager>
 	{
 		if (m_poolDic.ContainsKey(poolname))
 		{
-			T t1 = m_poolDic[poolname] as T;
-			return t1;
+			return m_poolDic[poolname] as T;
 		}
 		GameObject go = new GameObject(poolname);
 		go.transform.SetParent(m_parentTrans);

@@ -160,7 +160,6 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     {
         get
         {
-            var isSameData = GameManager.Ins.IsSameData;
             return GameDataModel.awardMultiplicityNumData;
 
         }

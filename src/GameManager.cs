@@ -515,12 +515,10 @@ public class GameManager : MonoBehaviour
     #region 升级花费
     public int UpgradeCostFormula(int grade)
     {
-        // Geometric sum 10*1.02*(1.02^(n-1)-1)/0.02, with -0.01999998 standing in for 1-1.02 as a
-        // float. Grade 1 costs 0, grade 2 gives 10.2 -> 10, grade 3 gives 20.6 -> 20; the cast
-        // truncates.
-        var cost = 1.02f * (((1 - Mathf.Pow(1.02f, grade - 1)) / (-0.01999998f))) * 10;
-        var value = (int)(cost);
-        return value;
+        // Geometric sum 10*1.02*(1.02^(n-1)-1)/0.02. Grade 1 costs 0, grade 2 gives 10.2 -> 10,
+        // grade 3 gives 20.6 -> 20; the cast truncates.
+        var cost = 1.02f * (((1 - Mathf.Pow(1.02f, grade - 1)) / (1 - 1.02f))) * 10;
+        return (int)cost;
     }
     #region 金币奖励计算
     //红包金币

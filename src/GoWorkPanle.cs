@@ -301,7 +301,7 @@ public class GoWorkPanle : BaseUI
 
     void Save()
     {
-        JsonTool.Save<GoWorkModel>(UnityDoDesSingle<GameDataManager>.Get.GoWorkModel);
+        JsonTool.Save(UnityDoDesSingle<GameDataManager>.Get.GoWorkModel);
     }
     TimeSpan subtime;
     string downtimestring;

@@ -184,7 +184,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
             if (jsonData["data"]["game_data"]["Diamond"].ToString() != "0")
             {
                 UnityDoDesSingle<GameDataManager>.Get.HbMoney = int.Parse(jsonData["data"]["game_data"]["Diamond"].ToString());
-                UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser = (int.Parse(jsonData["data"]["game_data"]["HasWithdrawal"].ToString()) == 1 ? 1 : 0) == 1;
+                UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser = int.Parse(jsonData["data"]["game_data"]["HasWithdrawal"].ToString()) == 1;
 
                 if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser || !string.IsNullOrEmpty(jsonData["data"]["game_data"]["Level"].ToString()))
                 {
@@ -314,7 +314,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                     Debug.Log("app版本号" + text10);
                     if (text10 != null)
                     {
-                        UnityDoDesSingle<GameDataManager>.Get.DownLoadVersion = text10.ToString();
+                        UnityDoDesSingle<GameDataManager>.Get.DownLoadVersion = text10;
                         if (int.Parse(text10) > GameManager.DownLoadVersion)
                         {
                             UnityDoDesSingle<GameDataManager>.Get.DownLoadApkUrl = jsonData["jfmnqDownLoadUrl"].ToString();
