@@ -551,9 +551,9 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
 
 
         // Prewarms 100 weapon objects in a pool capped at 1000.
-        GameObject wxObj = Resources.Load<GameObject>("Weapon/zhuan");
+        GameObject weaponPrefab = Resources.Load<GameObject>("Weapon/zhuan");
         BaseGOPool goPool = UnityDoDesSingle<GOPoolManager>.Get.CreatGOPool<BaseGOPool>("weapon");
-        goPool.prefab = wxObj;
+        goPool.prefab = weaponPrefab;
         goPool.maxCount = 1000;
         UnityDoDesSingle<GOPoolManager>.Get.GenerateGo("weapon", 100);
         // Pushes the saved values to the views so the labels match the data before any change
@@ -722,18 +722,18 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
 
     #endregion
 
-    private void fd()
+    private void AddWeaponAndRefresh()
     {
         AddWeapon(1);
         RefreshAddWeapon();
     }
-    private void fe()
+    private void AddSpeedAndRefresh()
     {
         AddLevelSpeed(1);
         RefreshAddSpeed();
 
     }
-    private void ff()
+    private void AddOfflineAndRefresh()
     {
         AddOffLineEarningsSpeed(1);
         RefreshAddLevelOffLineEarnings();

@@ -129,14 +129,14 @@ public class GoWorkPanle : BaseUI
                         // countdown off, home red dot on.
                         if (subtime.TotalSeconds <= 0)
                         {
-                            isget = true; Debug.Log("可以领取"); tootipImage.sprite = icon[1]; tootipImage.SetNativeSize(); SetGoFalse(tootipImage.gameObject, true); SetGoFalse(DownTime_text.gameObject, false);
-                            SetGoFalse(HomeMainPlane.hongdian3, true);
+                            isget = true; Debug.Log("可以领取"); tootipImage.sprite = icon[1]; tootipImage.SetNativeSize(); SetGoActive(tootipImage.gameObject, true); SetGoActive(DownTime_text.gameObject, false);
+                            SetGoActive(HomeMainPlane.hongdian3, true);
                         }
                         else
                         {
                             downtimestring = TimeConversion((float)subtime.TotalSeconds) + "后可领取"; DownTime_text.text = downtimestring;
-                            SetGoFalse(DownTime_text.gameObject, true); SetGoFalse(tootipImage.gameObject, false);
-                            SetGoFalse(HomeMainPlane.hongdian3, false);
+                            SetGoActive(DownTime_text.gameObject, true); SetGoActive(tootipImage.gameObject, false);
+                            SetGoActive(HomeMainPlane.hongdian3, false);
                         }
                     }
                 }
@@ -152,7 +152,7 @@ public class GoWorkPanle : BaseUI
                             tootipImage.SetNativeSize();
                             tootipImage.gameObject.SetActive(true);
                             DownTime_text.gameObject.SetActive(false);
-                            SetGoFalse(HomeMainPlane.hongdian3, true);
+                            SetGoActive(HomeMainPlane.hongdian3, true);
                         }
                         else
                         {
@@ -160,7 +160,7 @@ public class GoWorkPanle : BaseUI
                             DownTime_text.gameObject.SetActive(true);
                             DownTime_text.text = "今日打工次数以用完！";
                             tootipImage.gameObject.SetActive(false);
-                            SetGoFalse(HomeMainPlane.hongdian3, false);
+                            SetGoActive(HomeMainPlane.hongdian3, false);
                         }
                         isfresh = true;
                     }
@@ -197,7 +197,7 @@ public class GoWorkPanle : BaseUI
     /// <summary>
     /// Only toggles when the state differs.
     /// </summary>
-    void SetGoFalse(GameObject go, bool iskai = true)
+    void SetGoActive(GameObject go, bool iskai = true)
     {
         if (go.activeSelf != iskai)
             go.gameObject.SetActive(iskai);
@@ -214,7 +214,7 @@ public class GoWorkPanle : BaseUI
             tootipImage.SetNativeSize();
             tootipImage.gameObject.SetActive(true);
             DownTime_text.gameObject.SetActive(false);
-            SetGoFalse(HomeMainPlane.hongdian3, true);
+            SetGoActive(HomeMainPlane.hongdian3, true);
         }
         else
         {
@@ -222,7 +222,7 @@ public class GoWorkPanle : BaseUI
             DownTime_text.gameObject.SetActive(true);
             DownTime_text.text = "今日打工次数以用完！";
             tootipImage.gameObject.SetActive(false);
-            SetGoFalse(HomeMainPlane.hongdian3, false);
+            SetGoActive(HomeMainPlane.hongdian3, false);
         }
     }
     /// <summary>
@@ -254,7 +254,7 @@ public class GoWorkPanle : BaseUI
                 DownTime_text.gameObject.SetActive(true);
                 DownTime_text.text = TimeConversion((float)span.TotalSeconds) + "后可领取";
                 tootipImage.gameObject.SetActive(false);
-                SetGoFalse(HomeMainPlane.hongdian3, false);
+                SetGoActive(HomeMainPlane.hongdian3, false);
 
                 // A shift is only spent once the callback runs, and is persisted straight away.
                 GoWorkModel.goWorkNum -= 1;

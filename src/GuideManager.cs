@@ -26,7 +26,7 @@ public class GuideManager : UnityDoDesSingle<GuideManager>
     }
 
     public Dictionary<int, GuideInfoCollect> GuideInfoDic = new Dictionary<int, GuideInfoCollect>();
-    void hu() {
+    void EnableGuide() {
         //启用引导=>保证各子物体的设置信息
         NextGuideOver();
     }

@@ -310,12 +310,12 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 jsonData = jsonData["data"];
                 try
                 {
-                    string text10 = jsonData["jfmnqDownLoadVersion"].ToString();
-                    Debug.Log("app版本号" + text10);
-                    if (text10 != null)
+                    string version = jsonData["jfmnqDownLoadVersion"].ToString();
+                    Debug.Log("app版本号" + version);
+                    if (version != null)
                     {
-                        UnityDoDesSingle<GameDataManager>.Get.DownLoadVersion = text10;
-                        if (int.Parse(text10) > GameManager.DownLoadVersion)
+                        UnityDoDesSingle<GameDataManager>.Get.DownLoadVersion = version;
+                        if (int.Parse(version) > GameManager.DownLoadVersion)
                         {
                             UnityDoDesSingle<GameDataManager>.Get.DownLoadApkUrl = jsonData["jfmnqDownLoadUrl"].ToString();
                             UnityDoDesSingle<UIManager>.Get.OpenUI<UpdatePanel>(null, UILevel.Default);
@@ -399,12 +399,12 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 todic["data"]["passport"].ToString() != "" &&
                 todic["data"]["passport"].ToString() != "")
             {
-                int text10 = int.Parse(todic["status"].ToString());
-                if (text10 == 1)
+                int status = int.Parse(todic["status"].ToString());
+                if (status == 1)
                 {
                     Passport = todic["data"]["passport"].ToString();
                 }
-                if (text10 >= 400)
+                if (status >= 400)
                 {
                     Debug.Log("你的网络不给力，请重试！");
                 }

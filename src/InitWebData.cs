@@ -6,8 +6,8 @@ public class InitWebData : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Invoke finds text by name, so renaming it silently stops the scene load.
-        Invoke("text", 1);
+        // Invoke finds LoadNextScene by name, so renaming it silently stops the scene load.
+        Invoke("LoadNextScene", 1);
     }
 
     // Update is called once per frame
@@ -16,7 +16,7 @@ public class InitWebData : MonoBehaviour
 
     }
 
-    void text()
+    void LoadNextScene()
     {
         SceneManager.LoadScene(1);
     }

@@ -5,14 +5,14 @@ using UnityEngine;
 /// </summary>
 public class KsScene
 {
-    private AndroidJavaObject k;
+    private AndroidJavaObject builder;
     private AndroidJavaClass loader => new AndroidJavaClass("com.kwad.sdk.api.loader.Loader");
 
     private AndroidJavaClass wna = new AndroidJavaClass("com.kwad.sdk.api.KsScene");
 
     internal KsScene(long REWARD_ID)
     {
-        this.k = new AndroidJavaObject("com.kwad.sdk.api.KsScene$Builder", new object[]
+        this.builder = new AndroidJavaObject("com.kwad.sdk.api.KsScene$Builder", new object[]
         {
                 REWARD_ID
         });
@@ -23,7 +23,7 @@ public class KsScene
         get
         {
             // Every read calls build on the Java builder, so call PosId before reading Handle.
-            return this.k.Call<AndroidJavaObject>("build");
+            return this.builder.Call<AndroidJavaObject>("build");
         }
     }
 
@@ -32,7 +32,7 @@ public class KsScene
     /// </summary>
     public KsScene PosId(long REWARD_ID)
     {
-        this.k.Call("posId", new object[] { REWARD_ID });
+        this.builder.Call("posId", new object[] { REWARD_ID });
         return this;
     }
 }

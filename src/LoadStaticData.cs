@@ -37,10 +37,10 @@ public class LoadStaticData
         // For example, "Songlist" becomes <streamingAssetsPath>/Csv/Songlist.csv.
         url = Application.streamingAssetsPath + "/Csv" +"/"+ url + ".csv";
         UnityEngine.Debug.Log(url);
-        string dataName = LoadTextData(url);
-        UnityEngine.Debug.Log(dataName);
+        string dataText = LoadTextData(url);
+        UnityEngine.Debug.Log(dataText);
         // Dictionary.Add throws if the same name is loaded twice.
-        csvDict.Add(name, dataName);
+        csvDict.Add(name, dataText);
     }
 
     public void getData<T>(Dictionary<int, T> dict,string csvName) where T : IReader, new()

@@ -78,10 +78,10 @@ public class OnLineGetButScript : MonoBehaviour
         getAwardBut.Find("BG").gameObject.SetActive(true);
         for (int i = showAward.Count - 1; i >= 0; i--)
         {
-            IDOnLineAwardScript go = showAward[i].GetComponent<IDOnLineAwardScript>();
+            IDOnLineAwardScript award = showAward[i].GetComponent<IDOnLineAwardScript>();
 
             // CurrentOnLineTime is compared in the same unit as the 2·60 to 30·60 thresholds.
-            if (go.OnlineTimeLenght <= WEBTimeManagerScript.CurrentOnLineTime && go.ID > OnLineTimeManagerScript.OnLineGetAwardCount)
+            if (award.OnlineTimeLenght <= WEBTimeManagerScript.CurrentOnLineTime && award.ID > OnLineTimeManagerScript.OnLineGetAwardCount)
             {
                 getAwardBut.GetComponent<Button>().enabled = true;
                 getAwardBut.Find("BG").gameObject.SetActive(false);

@@ -23,12 +23,12 @@ public class OnLinePackgeScript : MonoBehaviour
             {
                 // For example, 900 seconds gives a fill of 0.5. At 0 or above 1800 seconds, the
                 // fill is not updated and keeps its last value.
-                float temp = (1.0f / maxOnLineTiem) * WEBTimeManagerScript.CurrentOnLineTime;
-                if (temp > 1)
+                float fill = (1.0f / maxOnLineTiem) * WEBTimeManagerScript.CurrentOnLineTime;
+                if (fill > 1)
                 {
-                    temp = 1;
+                    fill = 1;
                 }
-                progress_Image.fillAmount = temp;
+                progress_Image.fillAmount = fill;
             }
         }
     }

@@ -164,12 +164,12 @@ public class RandArticlePower : MonoBehaviour
         go.gameObject.SetActive(false);
         for (int i = 0; i < Scopes.Length; i++)
         {
-            var script = Scopes[i];
-            var pp = Instantiate(go, parant);
-            stripList.Add(pp.gameObject);
-            pp.gameObject.SetActive(true);
-            var rectgo = pp.GetComponent<RectTransform>();
-            NewSetPointSize(script, rectgo);
+            var scope = Scopes[i];
+            var strip = Instantiate(go, parant);
+            stripList.Add(strip.gameObject);
+            strip.gameObject.SetActive(true);
+            var rectgo = strip.GetComponent<RectTransform>();
+            NewSetPointSize(scope, rectgo);
         }
     }
 

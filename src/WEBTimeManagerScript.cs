@@ -36,7 +36,7 @@ public class WEBTimeManagerScript : MonoBehaviour
     /// <summary>
     /// Only the response's Date header is used, not the body.
     /// </summary>
-    private string url1 = "https://www.baidu.com";
+    private string timeUrl = "https://www.baidu.com";
     private float timerCD = 1; //CD时间
     private float time;
     private int tempCount;//获取标记
@@ -132,7 +132,7 @@ public class WEBTimeManagerScript : MonoBehaviour
         {
             return;
         }
-        StartCoroutine(IServerTime(url1));
+        StartCoroutine(IServerTime(timeUrl));
     }
     /// <summary>
     /// 获取服务器时间协程
