@@ -11,8 +11,8 @@ public class Bubble : MonoBehaviour
     void Start()
     {
 
-        // Range(0, 1.1) can exceed 1. With BubbleProbability 0.55, the min award comes up 0.55/1.1
-        // = 50% of the time.
+        // Range(0, 1.1) can exceed 1. With BubbleProbability 0.8, the min award comes up 0.8/1.1
+        // = 73% of the time.
         var a = UnityEngine.Random.Range(0f, 1.1f);
         HBMoney = a < GameManager.BubbleProbability ? GameManager.BubbleHBMinAward.Range() : GameManager.BubbleHBMaxAward.Range();
         // Uses the same roll as the award: enum value 0 goes with the min award and 1 with the max
